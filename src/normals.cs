@@ -1,0 +1,41 @@
+#region Using Statements
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Net;
+using Microsoft.Xna.Framework.Storage;
+#endregion
+
+namespace Sledder
+{
+    class normals
+    {
+        public Vector3[, , ] normal;
+        public normals()
+        {
+            // Indexed by grid row, grid column and triangle: two triangles per grid cell, slot 0
+            // or 1.
+            normal = new Vector3[550, 550, 2];
+
+            for (int triangle = 0; triangle < 100; triangle++)
+            {
+                for (int N = 0; N < 100; N++)
+                {
+                    normal[triangle, N, 0] = Vector3.Zero;
+                    normal[triangle, N, 1] = Vector3.Zero;
+                }
+            }
+        }
+
+        public void setNormal(int n, int m, int triangle, Vector3 newNormal)
+        {
+            // Stored normalized, so callers may pass unnormalized cross products.
+            newNormal.Normalize();
+            normal[n, m, triangle] = newNormal;
+        }
+    }
+}
