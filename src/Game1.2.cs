@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Input;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework.GamerServices;
 using System.IO.IsolatedStorage;
-using HelloCube;
 namespace Sledder
 {
     /// <summary>

@@ -1,6 +1,5 @@
 #region Using Statements
 using System;
-using AvatarCustomAnimations;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;

@@ -12,7 +12,6 @@ using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.GamerServices;
 using AvatarCustomAnimation;
-using SkinnedModelSample;
 
 #endregion
 

@@ -1,4 +1,3 @@
-using Avatar1AnimationExampleAdvanced;
 using Microsoft.Xna.Framework;
 
 namespace Sledder
