@@ -434,7 +434,7 @@ protected void Back()
                 // recorded while its state is still intact.
                 saveBailtime();
                 levelStage = 1;
-                leveltime = 5; 
+                leveltime = 5; paused = false;
                 // Reset restarts at stage 1 with leveltime 5. The second sled is only reset in a
                 // two-player game, unlike the quit path below, which clears SLED2 either way.
                 resetSled(SLED);if (players == 2) { resetSled(SLED2); }
@@ -530,6 +530,33 @@ protected void Back()
             
         }
 
+        /// <summary>
+        /// Puts a sled back at the loaded hill's start for a new run, as the keyboard Escape path
+        /// of AcceptSkippingInput does for both sleds: SLED on the start point, SLED2 six units to
+        /// its side. The rider is back on the sled, and the run's top speed is measured against
+        /// the stored record again.
+        /// </summary>
+        public void resetSled(sled s)
+        {
+            for (int i = 0; i < 10; i++) { s.checkpointCleared[i] = false; }
+            createCPdots(s);
+            Vector3 start = new Vector3(HILL.startpoint.X, getlocalheight((int)HILL.startpoint.X, (int)HILL.startpoint.Z), HILL.startpoint.Z);
+            if (s == SLED2)
+            {
+                Vector3 xrot = VCALC.crossProductRH(SLED.front, Vector3.UnitY);
+                xrot.Normalize();
+                start = SLED.position - (6 * xrot);
+            }
+            s.reset(start, HILL.startrotation);
+
+            s.SLEDDER.midair = false;
+            s.SLEDDER.velocity = Vector3.Zero;
+            s.SLEDDER.position = s.position + 2 * s.up;
+            switchAnimation(s, 5); //READY
+            s.lasttopSpeed = gameData.topspeed;
+            newtopspeed = false;
+        }
+
         public void AcceptSkippingInput()
         {
            
@@ -620,6 +647,159 @@ protected void Back()
                         }
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// The rider's controls during the race: SLED on the keyboard or the first pad, SLED2 on
+        /// the second pad. Left and Right lean the sled and turn it, Up or A boosts, and Escape or
+        /// Start pauses.
+        /// </summary>
+        public void acceptSledControl(sled s)
+        {
+            float steer;
+            bool boostHeld;
+            bool pausePressed;
+            if (s == SLED && !Xbox)
+            {
+                steer = 0;
+                if (KEYS.IsKeyDown(Keys.Left))
+                    steer -= 1;
+                if (KEYS.IsKeyDown(Keys.Right))
+                    steer += 1;
+                boostHeld = KEYS.IsKeyDown(Keys.Up);
+                pausePressed = (KEYS.IsKeyDown(Keys.Escape)) && (LASTKEYS.IsKeyUp(Keys.Escape));
+            }
+            else
+            {
+                GamePadState pad = (s == SLED) ? PAD : PAD2;
+                GamePadState lastpad = (s == SLED) ? LASTPAD : LASTPAD2;
+                steer = pad.ThumbSticks.Left.X;
+                if (pad.DPad.Left == ButtonState.Pressed)
+                    steer = -1;
+                if (pad.DPad.Right == ButtonState.Pressed)
+                    steer = 1;
+                boostHeld = pad.Buttons.A == ButtonState.Pressed;
+                pausePressed = ((pad.Buttons.Start == ButtonState.Pressed) && (lastpad.Buttons.Start == ButtonState.Released));
+            }
+
+            // The lean eases a fifth of the way to the input each frame, and the sled turns with
+            // it: a negative yaw turns the front towards right.
+            s.lasttilt = s.tilt;
+            s.tilt = s.tilt + (steer - s.tilt) * .2f;
+            float turn = -.03f * s.tilt;
+            s.rotateVelocity(0, turn, 0, VCALC);
+            s.rotate(0, turn, 0, VCALC);
+
+            // A boost spends a quarter of the meter, pushing the sled along its front. While it
+            // runs, boostdelay counts what it has spent; after it, boostdelay counts down the
+            // seconds before the meter refills.
+            if (boostHeld && !s.boosting && s.boost >= .25f)
+            {
+                s.boosting = true;
+                s.boostdelay = 0;
+            }
+            if (s.boosting)
+            {
+                float spend = .25f / 30f;
+                s.boost -= spend;
+                s.boostdelay += spend;
+                s.velocity = s.velocity + s.front * .01f;
+                s.Lrumble = .5f;
+                if (s.boostdelay >= .25f)
+                {
+                    s.boosting = false;
+                    s.boostdelay = 2.0f;
+                }
+            }
+            else if (s.boostdelay > 0)
+            {
+                s.boostdelay -= .016f;
+            }
+            else if (s.boost < 1)
+            {
+                s.boost = Math.Min(1, s.boost + .002f);
+            }
+
+            if (s.midair)
+                switchAnimation(s, 8); //FLOAT
+            else if (s.boosting)
+                switchAnimation(s, 6); //PUSH
+            else if (s.tilt > .7f)
+                switchAnimation(s, 3);
+            else if (s.tilt > .2f)
+                switchAnimation(s, 1);
+            else if (s.tilt < -.7f)
+                switchAnimation(s, 4);
+            else if (s.tilt < -.2f)
+                switchAnimation(s, 2);
+            else
+                switchAnimation(s, 0);
+
+            // The rider sits on the sled until it bails.
+            if (!s.crashed)
+            {
+                s.SLEDDER.position = s.position + 2 * s.up;
+                s.SLEDDER.rotation = s.rotation;
+            }
+
+            if (pausePressed)
+            {
+                paused = true;
+                pauseSelection = 0;
+            }
+        }
+
+        /// <summary>
+        /// The pause menu's input: Up and Down move through its four entries with wrapping, Enter
+        /// or A picks one, and Escape, B or Start resumes. Each acts on the press.
+        /// </summary>
+        protected void acceptPauseInput()
+        {
+            bool up, down, select, resume;
+            if (Xbox)
+            {
+                up = ((PAD.DPad.Up == ButtonState.Pressed) && (LASTPAD.DPad.Up == ButtonState.Released)) || ((PAD.ThumbSticks.Left.Y > 0) && (LASTPAD.ThumbSticks.Left.Y == 0));
+                down = ((PAD.DPad.Down == ButtonState.Pressed) && (LASTPAD.DPad.Down == ButtonState.Released)) || ((PAD.ThumbSticks.Left.Y < 0) && (LASTPAD.ThumbSticks.Left.Y == 0));
+                select = ((PAD.Buttons.A == ButtonState.Pressed) && (LASTPAD.Buttons.A == ButtonState.Released));
+                resume = ((PAD.Buttons.B == ButtonState.Pressed) && (LASTPAD.Buttons.B == ButtonState.Released)) || ((PAD.Buttons.Start == ButtonState.Pressed) && (LASTPAD.Buttons.Start == ButtonState.Released));
+            }
+            else
+            {
+                up = (KEYS.IsKeyDown(Keys.Up)) && (LASTKEYS.IsKeyUp(Keys.Up));
+                down = (KEYS.IsKeyDown(Keys.Down)) && (LASTKEYS.IsKeyUp(Keys.Down));
+                select = (KEYS.IsKeyDown(Keys.Enter)) && (LASTKEYS.IsKeyUp(Keys.Enter));
+                resume = (KEYS.IsKeyDown(Keys.Escape)) && (LASTKEYS.IsKeyUp(Keys.Escape));
+            }
+
+            if (up)
+            {
+                pauseSelection--;
+                if (pauseSelection < 0)
+                    pauseSelection = 3;
+            }
+            if (down)
+            {
+                pauseSelection++;
+                if (pauseSelection > 3)
+                    pauseSelection = 0;
+            }
+            if (select)
+                pauseSelect();
+            if (resume)
+                paused = false;
+        }
+
+        /// <summary>
+        /// On the hill select, the weather becomes the highlighted hill's default.
+        /// </summary>
+        protected void setDefaultConditions()
+        {
+            if (gamestate == 8)
+            {
+                // D-pad Left may leave menuselection at 0 until the clamp at the end of
+                // AcceptMenuInput raises it to 1, so 0 takes the first hill's default.
+                conditions = defaultConditions[Math.Max(menuselection, 1) - 1];
             }
         }
 

@@ -660,6 +660,61 @@ namespace Sledder
             }
         }
 
+        /// <summary>
+        /// The medal, 0 to 4 (none, bronze, silver, gold, platinum), that value earns in a row of
+        /// medalTimes. Rows 0 to 5 are times, earned at or under the mark; rows 6 to 8 count
+        /// upward, earned at or over it. The highest medal reached is returned.
+        /// </summary>
+        int medalAwarded(int category, float value)
+        {
+            int medalnum = 0;
+            for (int k = 1; k < 5; k++)
+            {
+                if (category < 6 ? value <= medalTimes[category, k] : value >= medalTimes[category, k])
+                    medalnum = k;
+            }
+            return medalnum;
+        }
+
+        /// <summary>
+        /// The medal that hill 0 to 5 holds with its best time.
+        /// </summary>
+        int hillMedal(int hillnum)
+        {
+            float[] bestTimes = { gameData.L1, gameData.L2, gameData.L3, gameData.L4, gameData.L5, gameData.L6 };
+            return medalAwarded(hillnum, bestTimes[hillnum]);
+        }
+
+        /// <summary>
+        /// The share of all medals earned, in whole percent rounded down: the nine records' medals
+        /// out of 9 x 4.
+        /// </summary>
+        int percentcomplete()
+        {
+            int medals = medalAwarded(6, gameData.bailtime) + medalAwarded(7, gameData.jumptime) + medalAwarded(8, gameData.topspeed);
+            for (int i = 0; i < 6; i++)
+                medals += hillMedal(i);
+            return medals * 100 / (9 * 4);
+        }
+
+        /// <summary>
+        /// selection 1 to 6: the first hill is always open, and hill n once hill n - 1 holds a
+        /// medal.
+        /// </summary>
+        bool levelIsUnlocked(int selection)
+        {
+            return selection == 1 || hillMedal(selection - 2) > 0;
+        }
+
+        /// <summary>
+        /// The highlighted hill's default weather is always open; the others once that hill holds
+        /// a medal.
+        /// </summary>
+        bool conditionIsUnlocked(int condition)
+        {
+            return condition == defaultConditions[menuselection - 1] || hillMedal(menuselection - 1) > 0;
+        }
+
         void monitorCheckpoints(sled sourceSLED)
         {
             //beware floating point comparisons!
@@ -730,6 +785,64 @@ namespace Sledder
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The bail: the sled is crashed at this moment, and the rider is thrown from it with the
+        /// sled's velocity and an upward push.
+        /// </summary>
+        void wipeOut(sled s)
+        {
+            s.crashed = true;
+            // The crash HUD and cameras time themselves from completionTime + 8.
+            s.completionTime = leveltime - 8;
+            s.SLEDDER.velocity = s.velocity + new Vector3(0, .4f, 0);
+            s.SLEDDER.midair = true;
+            s.SLEDDER.longestbail = 0;
+            if (soundOn)
+            {
+                weee.Play();
+            }
+            s.Lrumble = 1;
+        }
+
+        /// <summary>
+        /// One player: a crash moves the race to the crash view (4). Two players: once both sleds
+        /// have finished or crashed the race ends, in the crash view only when both crashed.
+        /// </summary>
+        void checkForCompletion()
+        {
+            if (levelStage != 2)
+                return;
+            if (players == 1)
+            {
+                if (SLED.crashed)
+                    levelStage = 4;
+            }
+            else if ((SLED.completed || SLED.crashed) && (SLED2.completed || SLED2.crashed))
+            {
+                if (SLED.crashed && SLED2.crashed)
+                    levelStage = 4;
+                else
+                    levelStage = 3;
+            }
+        }
+
+        /// <summary>
+        /// A finished sled coasts to a stop.
+        /// </summary>
+        void endVelocity(sled s)
+        {
+            s.velocity = s.velocity * .95f;
+        }
+
+        /// <summary>
+        /// Clips: 0 ride, 1 lean right, 2 lean left, 3 hard right, 4 hard left, 5 ready, 6 push,
+        /// 7 win, 8 float, 9 bail. calculateSledMotion plays the clip when it changes.
+        /// </summary>
+        void switchAnimation(sled s, int clip)
+        {
+            s.SLEDDER.animation = clip;
         }
 
         public sled otherSLED(sled theSled)

@@ -11,6 +11,7 @@ using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Media;
 using CustomAvatarAnimation;
+using AvatarCustomAnimation;
 using System.Xml.Serialization;
 #endregion
 
@@ -29,6 +30,8 @@ namespace Sledder
         float terrainLight = 0.3f;
         float treeAmbientLight = 0.9f;
         int conditions = 1;
+        // Each hill's default weather, in menu order.
+        int[] defaultConditions = { SNOW, DAY, DUSK, SNOW, NIGHT, DAY };
         bool snowfalling = true;
         /// <summary>
         /// The rows are levels or score categories and the columns are medal tiers 0..4, matching

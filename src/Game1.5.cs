@@ -781,6 +781,16 @@ namespace Sledder
             SLED.FOCALPOINT = Vector3.Lerp(SLED.FOCALPOINT, new Vector3(300, 0, -300), 0.1f);
         }
 
+        /// <summary>
+        /// Every frame of the title screen: the intro's clock runs on the fixed step that
+        /// drawIntro's timeline is written in, and the intro's camera is placed.
+        /// </summary>
+        private void updateIntro()
+        {
+            introT += 0.016f;
+            zeroCam();
+        }
+
         private void zeroCam()
         {
             if (transition != 0)

@@ -470,6 +470,74 @@ namespace Sledder
             }
         }
 
+        /// <summary>
+        /// The ground's height under world (x, z), on the plane of the map triangle there, and
+        /// that triangle's normal, from storeNormals, in lastNormal. The map row is -z. Off the
+        /// map the height is 0, and where no normal was stored lastNormal is straight up.
+        /// </summary>
+        float getlocalheight(float x, float z)
+        {
+            lastNormal = Vector3.UnitY;
+            float row = -z;
+            int c = (int)Math.Floor(x);
+            int y = (int)Math.Floor(row) + 1;
+            if (c < 0 || y < 1 || c + 1 >= terrainWidth || y >= terrainLength)
+                return 0;
+
+            // u runs from column c to c + 1 and v from row y to row y - 1. The cell's diagonal
+            // from (c, y) to (c + 1, y - 1) splits it: triangle 0 holds (c + 1, y), triangle 1
+            // holds (c, y - 1).
+            float u = x - c;
+            float v = y - row;
+            int triangle;
+            float height;
+            if (v <= u)
+            {
+                triangle = 0;
+                height = heightData[c, y] + u * (heightData[c + 1, y] - heightData[c, y]) + v * (heightData[c + 1, y - 1] - heightData[c + 1, y]);
+            }
+            else
+            {
+                triangle = 1;
+                height = heightData[c, y] + v * (heightData[c, y - 1] - heightData[c, y]) + u * (heightData[c + 1, y - 1] - heightData[c, y - 1]);
+            }
+            if (terrainNormals.normal[c, y, triangle] != Vector3.Zero)
+                lastNormal = terrainNormals.normal[c, y, triangle];
+            return height;
+        }
+
+        /// <summary>
+        /// Whether the sled is against a tree trunk. A sled that meets one during the race, while
+        /// it has neither crashed nor finished, bails.
+        /// </summary>
+        bool treeCollisions(sled s)
+        {
+            bool hit = treeCollisions(s.position, s);
+            if (hit && levelStage == 2 && !s.crashed && !s.completed)
+            {
+                wipeOut(s);
+                switchAnimation(s, 9); //BAIL
+            }
+            return hit;
+        }
+
+        /// <summary>
+        /// Whether the point is within a trunk's radius of one of the hill's trees, on the ground
+        /// plane.
+        /// </summary>
+        bool treeCollisions(Vector3 point, sled s)
+        {
+            const float trunkRadius = 2.0f;
+            for (int i = 0; i < numOfTrees; i++)
+            {
+                float dx = point.X - TREE[i].position.X;
+                float dz = point.Z - TREE[i].position.Z;
+                if (dx * dx + dz * dz < trunkRadius * trunkRadius)
+                    return true;
+            }
+            return false;
+        }
+
         private VertexPositionNormalTexture[] SetUpTerrainVertices()
         {
             VertexPositionNormalTexture[] terrainVertices = new VertexPositionNormalTexture[terrainWidth * terrainLength];

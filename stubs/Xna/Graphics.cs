@@ -204,6 +204,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void Begin() { }
         public void End() { }
+        public void CommitChanges() { }
         public void Dispose() { }
     }
 
