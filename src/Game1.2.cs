@@ -704,7 +704,7 @@ protected void Back()
                 float spend = .25f / 30f;
                 s.boost -= spend;
                 s.boostdelay += spend;
-                s.velocity = s.velocity + s.front * .01f;
+                s.velocity = s.velocity + s.front * .004f;
                 s.Lrumble = .5f;
                 if (s.boostdelay >= .25f)
                 {
