@@ -82,12 +82,22 @@ namespace Sledder.Tests
 
         public static object Get(object target, string field)
         {
-            return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+            return Field(target, field).GetValue(target);
         }
 
         public static void Set(object target, string field, object value)
         {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+            Field(target, field).SetValue(target, value);
+        }
+
+        static FieldInfo Field(object target, string field)
+        {
+            for (Type type = target.GetType(); ; type = type.BaseType)
+            {
+                FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (info != null)
+                    return info;
+            }
         }
 
         /// <summary>The frame lines from the first one containing text on.</summary>
