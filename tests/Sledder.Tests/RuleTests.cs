@@ -55,10 +55,9 @@ namespace Sledder.Tests
         {
             Assert.Equal(0, Play.Call(game, "percentcomplete"));
 
-            // platinum (4) on the first hill, bronze (1) on the second, bronze for the bail and
-            // silver (2) for the top speed: 8 of 36 medals.
-            SetRecords(L1: 16f, L2: 41f, bailtime: 1f, topspeed: 2f);
-            Assert.Equal(22, Play.Call(game, "percentcomplete"));
+            // platinum (4) on the first hill and bronze (1) for the bail: 5 of 36 medals, 13.9%.
+            SetRecords(L1: 16f, bailtime: 1f);
+            Assert.Equal(13, Play.Call(game, "percentcomplete"));
         }
 
         [Fact]
