@@ -147,10 +147,8 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         public object Value { get; private set; }
 
-        public void SetValue(object value) { Value = value; }
         public void SetValue(bool value) { Value = value; }
         public void SetValue(float value) { Value = value; }
-        public void SetValue(Vector2 value) { Value = value; }
         public void SetValue(Vector3 value) { Value = value; }
         public void SetValue(Matrix value) { Value = value; }
         public void SetValue(Texture2D value) { Value = value; }

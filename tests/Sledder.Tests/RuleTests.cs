@@ -109,9 +109,9 @@ namespace Sledder.Tests
             if (normal.Y < 0)
                 normal = -normal;
             float height = (float)Play.Call(map, "getlocalheight", x, z);
-            Assert.Equal(0f, Vector3.Dot(new Vector3(x, height, z) - a, normal), 4);
+            Assert.Equal(0f, new vCalc().dotProduct(new Vector3(x, height, z) - a, normal), 4);
             Vector3 last = (Vector3)Play.Get(map, "lastNormal");
-            Assert.Equal(1f, Vector3.Dot(last, normal), 4);
+            Assert.Equal(1f, new vCalc().dotProduct(last, normal), 4);
         }
 
         [Fact]
@@ -119,7 +119,7 @@ namespace Sledder.Tests
         {
             vCalc calc = new vCalc();
             Vector3 turned = calc.arbitraryRotation(Vector3.UnitX, Vector3.UnitY, -MathHelper.PiOver2);
-            Assert.Equal(1f, Vector3.Dot(turned, Vector3.UnitZ), 5);
+            Assert.Equal(1f, calc.dotProduct(turned, Vector3.UnitZ), 5);
             Assert.Equal(Vector3.UnitZ, calc.crossProductRH(Vector3.UnitX, Vector3.UnitY));
             Assert.Equal(-Vector3.UnitZ, calc.crossProductLH(Vector3.UnitX, Vector3.UnitY));
             Assert.Equal(new Vector3(1, 0, 2), calc.projectVectorOntoPlane(new Vector3(1, 3, 2), Vector3.UnitY));
