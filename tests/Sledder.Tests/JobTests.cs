@@ -10,6 +10,10 @@ namespace Sledder.Tests
     {
         const string TitleMenu = "1 player | 2 players | Progress | Options | Exit";
 
+        // Just before the first hill's kicker, a lean right and then hard left: the sled rides up the
+        // side, takes off tilted and clips a tree at the lip.
+        const string Bail = "wait 420\nRight 5\nLeft 20\nwait 200\n";
+
         [Fact]
         public void StartShowsThePromptAndEnterOpensTheTitleMenu()
         {
@@ -21,10 +25,13 @@ namespace Sledder.Tests
         [Fact]
         public void OnePlayerRaceFinishesThenRetriesAndLeaves()
         {
-            string printed = Play.Run(Play.ToFirstHill + "wait 1800\nEnter\nwait 1900\nEscape\nwait 60\n");
+            string printed = Play.Run(Play.ToFirstHill + "wait 700\nEnter\nwait 700\nEscape\nwait 60\n");
 
             string finish = Play.After(printed, "Recording Win");
             Assert.Matches(@"Completion Time : \| Completion Time : \| \d+:\d\d:\d\d", finish);
+            // Unsteered, the sled passes the top speed's mark of 1.2 and flies the kicker for over a second.
+            Assert.Contains("Bronze Medal  | Awarded for  | Top Speed", finish);
+            Assert.Contains("Bronze Medal  | Awarded for  | Longest Jump", finish);
             // Enter retries from the countdown: the clock is back at zero and the race runs again.
             string retry = Play.After(finish, "frame");
             Assert.Contains("0:00:00 | Go!", retry);
@@ -35,10 +42,11 @@ namespace Sledder.Tests
         [Fact]
         public void SteeringIntoTheTreesBailsAndEscapeLeaves()
         {
-            string printed = Play.Run(Play.ToFirstHill + "wait 300\nUp+Left 40\nwait 200\nEscape\nwait 60\n");
+            string printed = Play.Run(Play.ToFirstHill + Bail + "Escape\nwait 60\n");
 
+            // The rider is thrown over the landing hill: a flight of over a second earns a medal.
             string bail = Play.After(printed, "Bail Time:");
-            Assert.Matches(@"Bail Time: \| \d+:\d\d", bail);
+            Assert.Matches(@"Bail Time: \| [1-9]:\d\d \| New Best \| \w+ Medal  \| Awarded for  \| Longest Bail", bail);
             Assert.DoesNotContain("Recording Win", printed);
             Assert.Contains("1. Silverton", bail);
         }
@@ -83,14 +91,17 @@ namespace Sledder.Tests
         [Fact]
         public void ProgressPagesShowRecordsAndTotal()
         {
-            string printed = Play.Run("wait 30\nEnter\nwait 60\nDown\nDown\nEnter\nwait 60\nA\nwait 5\nD\nwait 5\nD\nwait 5\n");
+            // A race and a bail on the first hill, back to the title, then the Progress pages.
+            string printed = Play.Run(Play.ToFirstHill + "wait 700\nEscape\nwait 60\nEnter\nwait 100\nEnter\n" + Bail
+                + "Escape\nwait 60\nEscape\nwait 60\nDown\nDown\nEnter\nwait 60\nA\nwait 5\nD\nwait 5\nD\nwait 5\n");
 
-            string page1 = Play.After(printed, "Return | Page 1/3 | Game Total: | 0% | Longest | Bail: | 0:00:00");
-            Assert.Contains("Silverton | Best Time: |  --:--:--", page1);
+            // Platinum for the time, silver for the bail, bronze for the jump and the speed: 8 of 36.
+            string page1 = Play.After(printed, "Return | Page 1/3 | Game Total: | 22% | Longest | Bail: | 0:01:92");
+            Assert.Contains("Silverton | Best Time: | 0:06:68", page1);
             string page2 = Play.After(page1, "Page 2/3");
-            Assert.Contains("Jump:", page2);
+            Assert.Contains("Jump: | 0:01:23", page2);
             Assert.Contains("Page 1/3", Play.After(page2, "frame"));
-            Assert.Contains("Top Speed | 0 mph", Play.After(page2, "Page 3/3"));
+            Assert.Contains("Top Speed | 41 mph", Play.After(page2, "Page 3/3"));
         }
 
         [Fact]
@@ -123,8 +134,9 @@ namespace Sledder.Tests
         [Fact]
         public void FullVersionSavesTimesAndUnlocksEachHill()
         {
-            string race = "wait 100\nP1.Start\nwait 1850\nP1.Back\nwait 80\n";
-            string script = "wait 30\nP1.Start\nwait 60\nP1.A\nwait 60\nP1.A\n" + race;
+            string race = "wait 100\nP1.Start\nwait 1000\nP1.Back\nwait 80\n";
+            string bail = "wait 100\nP1.Start\n" + Bail.Replace("Right", "P1.DPadRight").Replace("Left", "P1.DPadLeft") + "P1.Back\nwait 80\n";
+            string script = "wait 30\nP1.Start\nwait 60\nP1.A\nwait 60\nP1.A\n" + bail + "P1.A\n" + race;
             for (int hill = 2; hill <= 6; hill++)
                 script += "P1.DPadRight\nwait 5\nP1.A\n" + race;
 
@@ -136,8 +148,10 @@ namespace Sledder.Tests
             string saved = File.ReadAllText(Path.Combine(Play.Home, "SavedGames", "Sledder", "Bail - Save Data", "besttimes.sav"));
             Assert.DoesNotContain("599.995", saved);
 
-            string progress = Play.RunFull("wait 30\nP1.Start\nwait 60\nP1.DPadDown\nP1.DPadDown\nP1.A\nwait 60\n");
-            Assert.Matches(@"Silverton \| Best Time: \| 0:\d\d:\d\d", progress);
+            string progress = Play.RunFull("wait 30\nP1.Start\nwait 60\nP1.DPadDown\nP1.DPadDown\nP1.A\nwait 60\nP1.DPadRight\nwait 5\nP1.DPadRight\nwait 5\n");
+            Assert.Matches(@"Bail: \| 0:01:92 \| Medal: \| Silverton \| Best Time: \| 0:\d\d:\d\d", progress);
+            Assert.Contains("Jump: | 0:01:23", progress);
+            Assert.Contains("Top Speed | 41 mph", progress);
         }
     }
 }
