@@ -570,11 +570,9 @@ protected void Back()
                     if (((PAD.Buttons.Start == ButtonState.Pressed) && (LASTPAD.Buttons.Start == ButtonState.Released)))
                     {
                         saveBailtime();
+                        if (levelStage == 3) { GameSaveRequested = true; }
                         resetSled(SLED);resetSled(SLED2);
                         levelStage = 1; leveltime = 5;
-                        // levelStage was set to 1 just before this check, so the request is never
-                        // raised from this branch. The same holds for the keyboard branch below.
-                        if (levelStage == 3) { GameSaveRequested = true; }
                     }
                     if (((PAD.Buttons.Back == ButtonState.Pressed) && (LASTPAD.Buttons.Back == ButtonState.Released)))
                     {
@@ -609,14 +607,14 @@ protected void Back()
                 else
                 {
                     KeyboardState keys = Keyboard.GetState();
-                    if (keys.IsKeyDown(Keys.Enter))
+                    if (keys.IsKeyDown(Keys.Enter) && LASTKEYS.IsKeyUp(Keys.Enter))
                     {
                         saveBailtime();
+                        if (levelStage == 3) { GameSaveRequested = true; }
                         resetSled(SLED); resetSled(SLED2);
                         levelStage = 1; leveltime = 5;
-                        if (levelStage == 3) { GameSaveRequested = true; }
                     }
-                    if (keys.IsKeyDown(Keys.Escape))
+                    if (keys.IsKeyDown(Keys.Escape) && LASTKEYS.IsKeyUp(Keys.Escape))
                     {
                         saveBailtime();
                         if (levelStage > 2)
@@ -877,8 +875,8 @@ protected void Back()
                                     {
 
 
-                                        GameLoadRequested = true;
                                         result = Guide.BeginShowStorageDeviceSelector(controllingPlayer, null, null);
+                                        GameLoadRequested = true;
                                         waitingOnDevice = true;
                                     }
                                     else { Guide.ShowSignIn(1, false); }

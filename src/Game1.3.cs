@@ -723,7 +723,7 @@ namespace Sledder
 
                 if (!sourceSLED.checkpointCleared[i])
                 {
-                    for (int j = 0; j < 10; j++)
+                    for (int j = 0; j < 10 && !sourceSLED.checkpointCleared[i]; j++)
                     {
                         Vector2 tempvector = sourceSLED.CPdot[i, j] - new Vector2(sourceSLED.position.X, sourceSLED.position.Z);
                         float distfrompoint = tempvector.Length();

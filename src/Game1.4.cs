@@ -533,6 +533,10 @@ namespace Sledder
             sidesound.Dispose();
             gamesong.Dispose();
             cheer.Dispose();
+            noway.Dispose();
+            serrasong.Dispose();
+            weee.Dispose();
+            smack.Dispose();
         }
  
         /// <summary>

@@ -314,8 +314,9 @@ namespace Sledder
             Vector3 newUp = VCALC.arbitraryRotation(modelSled.up, modelSled.right, -pitch);
             Vector3 newFlatUp = VCALC.projectVectorOntoPlane(newUp, Vector3.UnitY);
             // Cosine of the angle between the pitch-corrected up vector and its projection onto
-            // the XZ plane; Abs keeps it in 0..1 so Acos yields 0..PI/2.
-            float angle_cos = Math.Abs(VCALC.dotProduct(newUp, newFlatUp)) / (newUp.Length() * newFlatUp.Length());
+            // the XZ plane: the projection's length over the vector's, in 0..1 so Acos yields
+            // 0..PI/2, and 0 for an up vector standing vertical.
+            float angle_cos = newFlatUp.Length() / newUp.Length();
             float roll;
             try
             {

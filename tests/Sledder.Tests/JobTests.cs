@@ -25,7 +25,7 @@ namespace Sledder.Tests
         [Fact]
         public void OnePlayerRaceFinishesThenRetriesAndLeaves()
         {
-            string printed = Play.Run(Play.ToFirstHill + "wait 700\nEnter\nwait 700\nEscape\nwait 60\n");
+            string printed = Play.Run(Play.ToFirstHill + "wait 700\nEnter\nEnter 700\nEscape\nwait 60\n");
 
             string finish = Play.After(printed, "Recording Win");
             Assert.Matches(@"Completion Time : \| Completion Time : \| \d+:\d\d:\d\d", finish);
@@ -36,6 +36,7 @@ namespace Sledder.Tests
             string retry = Play.After(finish, "frame");
             Assert.Contains("0:00:00 | Go!", retry);
             Assert.Equal(2, Regex.Matches(printed, "Recording Win").Count);
+            // Held through the second finish, Enter retries no more, and Escape leaves the finish screen.
             Assert.Contains("1. Silverton | Conditions: Snow", Play.After(retry, "0:00:00 | Go!"));
         }
 
@@ -137,8 +138,9 @@ namespace Sledder.Tests
             string race = "wait 100\nP1.Start\nwait 1000\nP1.Back\nwait 80\n";
             string bail = "wait 100\nP1.Start\n" + Bail.Replace("Right", "P1.DPadRight").Replace("Left", "P1.DPadLeft") + "P1.Back\nwait 80\n";
             string script = "wait 30\nP1.Start\nwait 60\nP1.A\nwait 60\nP1.A\n" + bail + "P1.A\n" + race;
+            // The last hill is retried with Start from its finish, which saves its time too.
             for (int hill = 2; hill <= 6; hill++)
-                script += "P1.DPadRight\nwait 5\nP1.A\n" + race;
+                script += "P1.DPadRight\nwait 5\nP1.A\n" + (hill < 6 ? race : race.Replace("P1.Back", "P1.Start"));
 
             string printed = Play.RunFull(script);
 

@@ -143,6 +143,17 @@ namespace Sledder.Tests
         }
 
         [Fact]
+        public void ASledStandingLevelIsDrawnWithoutRoll()
+        {
+            sled s = game.SLED;
+            Play.Call(game, "resetSled", s);
+            Assert.Equal(Vector3.UnitY, s.up);
+
+            Play.Call(game, "drawSled", s, s);
+            Assert.Equal(0f, s.rotation.Z);
+        }
+
+        [Fact]
         public void GatesCountInOrderAndTheLastFinishes()
         {
             sled s = game.SLED;
