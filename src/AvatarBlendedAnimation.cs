@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
-using CustomAvatarAnimation;
 
-namespace AvatarCustomAnimation
+namespace CustomAvatarAnimation
 {
     /// <summary>
     /// Plays the rider's clips one after another, blending from the pose being shown to a new

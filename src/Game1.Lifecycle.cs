@@ -11,7 +11,6 @@ using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Media;
 using CustomAvatarAnimation;
-using AvatarCustomAnimation;
 using System.Xml.Serialization;
 #endregion
 

@@ -9,7 +9,7 @@ using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
-using AvatarCustomAnimation;
+using CustomAvatarAnimation;
 
 namespace Sledder
 {

@@ -7,7 +7,7 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using AvatarCustomAnimation;
+using CustomAvatarAnimation;
 
 namespace Sledder
 {
