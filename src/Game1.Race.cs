@@ -191,7 +191,7 @@ namespace Sledder
                 if (!sourceSLED.midair)
                 {
                     // normalcount is at least 1 here, because midair is cleared only in the same
-                    // branch that increments it. The division and the one at 182 therefore never
+                    // branch that increments it. The division and the one below therefore never
                     // divide by zero.
                     avgNormal = avgNormal / normalcount; // find average
                     // The normal component is removed only when it is smaller than the vertical
@@ -206,7 +206,7 @@ namespace Sledder
                     angularVelocity = angularVelocity / normalcount;
                     sourceSLED.omega = sourceSLED.omega + (1.00f) * angularVelocity;
                     // Spin decays by 10% per frame while touching the ground and by 25% in the air
-                    // (188). A constant torque therefore settles at about 9 times its per-frame
+                    // (below). A constant torque therefore settles at about 9 times its per-frame
                     // value on the ground.
                     sourceSLED.omega = sourceSLED.omega * (.90f);
                 }
@@ -324,8 +324,8 @@ namespace Sledder
 
                 sourceSLED.BLOWER.sideparticles.AddParticle(sourceSLED.SLEDDER.position, new Vector3(RandomNumberBetween(-5, 5), RandomNumberBetween(0, 10), RandomNumberBetween(-5, 5)));
 
-                // The side spread is ±2, halved to ±1 times the speed. The vertical spread at 294
-                // is ±3.5 / 3, about ±1.17, and the forward spread at 296 is ±1.5 / 4, about
+                // The side spread is ±2, halved to ±1 times the speed. The vertical spread
+                // is ±3.5 / 3, about ±1.17, and the forward spread is ±1.5 / 4, about
                 // ±.375. This gives a burst that is wider than it is deep.
                 float spread = (.5f - (float)randy.NextDouble()) * 4;
                 sourceSLED.BLOWER.rearSNOW[i].velocity.X = sourceSLED.BLOWER.rearSNOW[i].velocity.X + (spread / 2.0f) * sourceSLED.BLOWER.rearSNOW[i].velocity.Length();
@@ -354,7 +354,7 @@ namespace Sledder
             float currentheight = getlocalheight(sourceSLED.SLEDDER.position.X, sourceSLED.SLEDDER.position.Z);
             // The sledder is treated as airborne only while above the terrain and still flagged
             // midair. Once landed, it stays pinned at 2 above the ground with a fixed heading
-            // (345, 346).
+            // (the else below).
             if (sourceSLED.SLEDDER.position.Y > currentheight && sourceSLED.SLEDDER.midair)
             {
                 //flying
@@ -640,7 +640,7 @@ namespace Sledder
                 else
                     gameData.L6 = sourceSLED.completionTime;
 
-                // This compares against the best from before this run, which was captured at 513
+                // This compares against the best from before this run, which was captured above
                 // before gameData was overwritten.
                 if (medalAwarded(HILL.hillnum, sourceSLED.completionTime) > medalAwarded(HILL.hillnum, currentBest))
                 {

@@ -78,7 +78,7 @@ namespace Sledder
 
                 // While nextgamestate differs from gamestate, a screen transition runs. Going
                 // forward, transition climbs to 1, the state switches, and it restarts at -1 so
-                // the branch at 115 can ease it back to 0. Going backward mirrors this through -1
+                // the branch below can ease it back to 0. Going backward mirrors this through -1
                 // and +1.
                 if (nextgamestate != gamestate)
                 {
@@ -101,7 +101,7 @@ namespace Sledder
                                 loadHill(menuselection - 1);
                                 loading = false;
                             }
-                            // The new state fades in from -1 toward 0 in the branch at 115.
+                            // The new state fades in from -1 toward 0 in the branch below.
                             transition = -1;
                         }
                     }
@@ -114,7 +114,7 @@ namespace Sledder
                         else
                         {
                             gamestate = nextgamestate;
-                            // This mirrors line 94. The new state eases from +1 back down to 0.
+                            // This mirrors the switch above. The new state eases from +1 back down to 0.
                             transition = +1;
 
                         }
@@ -229,7 +229,7 @@ namespace Sledder
                             if (GameSaveRequested == true)
                             {
                                 // The result must be complete before saving, because DEVICE is
-                                // filled in from it at line 149.
+                                // filled in from it above.
                                 if (result.IsCompleted == true && DEVICE.IsConnected)
                                 {
                                     DoSaveGame(DEVICE);
@@ -297,7 +297,7 @@ namespace Sledder
                         menuCam();
 
                         // State 9 waits for a second controller to join. player2registered then
-                        // lets the second avatar renderer be created at line 63.
+                        // lets the second avatar renderer be created above.
                         if (gamestate == 9)
                         {
                             if (pollP2())
@@ -460,7 +460,7 @@ namespace Sledder
                                     }
 
                                     // Both sleds' camera up vectors follow the first sled's crash
-                                    // state here. Line 428 then corrects the second sled on its
+                                    // state here. A check below then corrects the second sled on its
                                     // own state.
                                     if (!SLED.crashed)
                                     {
