@@ -209,13 +209,13 @@ namespace Sledder
             medalTimes[5,2]=29f;
             medalTimes[5,3]=25f;
             medalTimes[5,4]=22f;
-            //seventh row is the airtime
+            //seventh row is the longest bail
             medalTimes[6,0]=0;
             medalTimes[6,1]=1.0f;
             medalTimes[6,2]=1.75f;
             medalTimes[6,3]=2.25f;
             medalTimes[6,4]=2.6f;
-            //Eighth row is the score
+            //Eighth row is the longest jump
             medalTimes[7,0]=0;
             medalTimes[7,1]=1.0f;
             medalTimes[7,2]=1.3f;

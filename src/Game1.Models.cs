@@ -263,7 +263,7 @@ namespace Sledder
 			effect.End();
 		}
         /// <summary>
-        /// Player tuning values. The struct is serializable so it can be saved and loaded as a
+        /// The records. The struct is serializable so it can be saved and loaded as a
         /// whole.
         /// </summary>
         [Serializable()]
@@ -271,20 +271,20 @@ namespace Sledder
         {
 
             /// <summary>
-            /// L1 to L6 are body segment lengths.
+            /// L1 to L6 are the six hills' best times, in seconds.
             /// </summary>
-            public float L1;//knee length
-            public float L2;//femur length
-            public float L3;//head length
-            public float L4;//lower arm
-            public float L5;//upper arm
-            public float L6;//trunk length
+            public float L1;
+            public float L2;
+            public float L3;
+            public float L4;
+            public float L5;
+            public float L6;
 
-            public float bailtime;//how long a controler has to be missing before a bail
+            public float bailtime;//the longest bail, in seconds
 
-            public float jumptime;//how long the player must be above the ground before thier allowed to jump
+            public float jumptime;//the longest jump, in seconds
 
-            public float topspeed;//player senstivity to wind and land inclination
+            public float topspeed;//the top speed, per frame; 25 times it is shown as mph
         }
     }
 
