@@ -19,42 +19,42 @@ namespace Sledder
         public void drawLevelSelect(GameTime gameTime)
         {
             string levelname;
-            int lvl = 0;
+            int medalnum = 0;
 
             if (menuselection == 1)// default start
             {
                 levelname = "Silverton";
-                lvl = medalAwarded(0, gameData.L1);
+                medalnum = medalAwarded(0, gameData.L1);
 
             }
             else if (menuselection == 2)
             {
                 levelname = "Steamboat";
-                lvl = medalAwarded(1, gameData.L2);
+                medalnum = medalAwarded(1, gameData.L2);
 
             }
             else if (menuselection == 3)
             {
                 levelname = "Breckenridge";
-                lvl = medalAwarded(2, gameData.L3);
+                medalnum = medalAwarded(2, gameData.L3);
 
             }
             else if (menuselection == 4)
             {
                 levelname = "Aspen";
-                lvl = medalAwarded(3, gameData.L4);
+                medalnum = medalAwarded(3, gameData.L4);
 
             }
             else if (menuselection == 5)
             {
                 levelname = "Vail";
-                lvl = medalAwarded(4, gameData.L5);
+                medalnum = medalAwarded(4, gameData.L5);
 
             }
             else if (menuselection == 6)
             {
                 levelname = "Telluride";
-                lvl = medalAwarded(5, gameData.L6);
+                medalnum = medalAwarded(5, gameData.L6);
 
             }
             else
@@ -117,8 +117,8 @@ namespace Sledder
 
             // draw the time and the medals
             drawProgress(new Vector2(315, 470), menuselection - 1);
-            // lvl stays 0 for course 7, so medal[0] is drawn there.
-            spriteBatch.Draw(medal[lvl], new Vector2(553, 446), Color.White);
+            // medalnum stays 0 for course 7, so medal[0] is drawn there.
+            spriteBatch.Draw(medal[medalnum], new Vector2(553, 446), Color.White);
         }
 
         public void drawPlayerSelect()
@@ -297,12 +297,12 @@ namespace Sledder
             // get the sine of the xz values of the "front" direction.
             // get the sine of the yx values of the "right" direction.
 
-            // Create the vector of our right pointing in the xz direction.
-            Vector3 ry = VCALC.projectVectorOntoPlane(modelSled.front, Vector3.UnitY);
+            // Create the vector of our front pointing in the xz direction.
+            Vector3 flatFront = VCALC.projectVectorOntoPlane(modelSled.front, Vector3.UnitY);
 
             // The yaw is measured from +Z toward +X, using the front vector flattened onto the XZ
             // plane, so it ignores slope.
-            float yaw = (float)Math.Atan2((double)ry.X, (double)ry.Z);
+            float yaw = (float)Math.Atan2((double)flatFront.X, (double)flatFront.Z);
 
 
             // now we have to calculate "roll" and "pitch"
@@ -464,15 +464,15 @@ namespace Sledder
             {
                 seconds = Convert.ToString(sec);
             }
-            int bit = (int)Math.Floor((time - sec) * 100);
+            int centi = (int)Math.Floor((time - sec) * 100);
             string hundreths = "";
-            if (bit < 10)
+            if (centi < 10)
             {
-                hundreths = "0" + Convert.ToString(bit);
+                hundreths = "0" + Convert.ToString(centi);
             }
             else
             {
-                hundreths = Convert.ToString(bit);
+                hundreths = Convert.ToString(centi);
             }
             // Time here has already had whole minutes removed, so exact multiples of 60 also show
             // "0:00:00".
@@ -502,15 +502,15 @@ namespace Sledder
             
             int sec = (int)Math.Floor(time);
             string seconds = Convert.ToString(sec);
-            int bit = (int)Math.Floor((time - sec) * 100);
+            int centi = (int)Math.Floor((time - sec) * 100);
             string hundreths = "";
-            if (bit < 10)
+            if (centi < 10)
             {
-                hundreths = "0" + Convert.ToString(bit);
+                hundreths = "0" + Convert.ToString(centi);
             }
             else
             {
-                hundreths = Convert.ToString(bit);
+                hundreths = Convert.ToString(centi);
             }
             if (time == 0)
             {

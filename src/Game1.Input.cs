@@ -543,9 +543,9 @@ protected void Back()
             Vector3 start = new Vector3(HILL.startpoint.X, getlocalheight((int)HILL.startpoint.X, (int)HILL.startpoint.Z), HILL.startpoint.Z);
             if (s == SLED2)
             {
-                Vector3 xrot = VCALC.crossProductRH(SLED.front, Vector3.UnitY);
-                xrot.Normalize();
-                start = SLED.position - (6 * xrot);
+                Vector3 sideways = VCALC.crossProductRH(SLED.front, Vector3.UnitY);
+                sideways.Normalize();
+                start = SLED.position - (6 * sideways);
             }
             s.reset(start, HILL.startrotation);
 
@@ -627,16 +627,16 @@ protected void Back()
                             // The start height comes from the terrain at the truncated X and Z of
                             // the start point, so the sled is placed on the surface of whichever
                             // heightmap is loaded.
-                            float zheight = getlocalheight((int)HILL.startpoint.X, (int)HILL.startpoint.Z);
-                            SLED.reset(new Vector3(HILL.startpoint.X, zheight, HILL.startpoint.Z), HILL.startrotation);
+                            float startheight = getlocalheight((int)HILL.startpoint.X, (int)HILL.startpoint.Z);
+                            SLED.reset(new Vector3(HILL.startpoint.X, startheight, HILL.startpoint.Z), HILL.startrotation);
 
                             // The second sled starts 6 units to the side of the first, along the
                             // horizontal axis at right angles to the first sled's facing. If
                             // SLED.front is vertical, the cross product is zero and Normalize has
                             // no direction to keep.
-                            Vector3 xrot = VCALC.crossProductRH(SLED.front, Vector3.UnitY);
-                            xrot.Normalize();
-                            Vector3 SLEDoffset = SLED.position - (6 * xrot);
+                            Vector3 sideways = VCALC.crossProductRH(SLED.front, Vector3.UnitY);
+                            sideways.Normalize();
+                            Vector3 SLEDoffset = SLED.position - (6 * sideways);
                             SLED2.reset(SLEDoffset, (HILL.startrotation));
 
                             nextgamestate = 8;

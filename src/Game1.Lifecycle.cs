@@ -94,7 +94,7 @@ namespace Sledder
         normals terrainNormals = new normals();
         bool loading = false;
         bool showInstructions = false;
-        public Random randy = new Random();
+        public Random random = new Random();
         public float lastbailtime = 0;
         bool newMedal = false;
         public bool newtopspeed = false;
@@ -408,65 +408,65 @@ namespace Sledder
             // with an aspect ratio of 4/6 instead of 4/3.
             halfprojectionMatrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.Pi / 3.0f, 4.0f / 6.0f, 0.25f, 15000f);
 
-            test = Content.Load<SoundEffect>("321");
-            // The field test is reused as a temporary for each SoundEffect. Each instance plays
-            // and loops independently of the others.
-            count = test.CreateInstance();
+            soundEffect = Content.Load<SoundEffect>("321");
+            // The field soundEffect is reused for each SoundEffect. Each instance plays and loops
+            // independently of the others.
+            count = soundEffect.CreateInstance();
             count.IsLooped = false;
             count.Volume = .5f;
 
-            test = Content.Load<SoundEffect>("noway");
-            noway = test.CreateInstance();
+            soundEffect = Content.Load<SoundEffect>("noway");
+            noway = soundEffect.CreateInstance();
             noway.IsLooped = false;
             noway.Volume = .5f;
 
-            test = Content.Load<SoundEffect>("go");
-            go = test.CreateInstance();
+            soundEffect = Content.Load<SoundEffect>("go");
+            go = soundEffect.CreateInstance();
             go.IsLooped = false;
             go.Volume = .5f;
 
-            test = Content.Load<SoundEffect>("select2");
-            select = test.CreateInstance();
+            soundEffect = Content.Load<SoundEffect>("select2");
+            select = soundEffect.CreateInstance();
             select.IsLooped = false;
             select.Volume = .25f;
 
-            test = Content.Load<SoundEffect>("everythingbegins");
+            soundEffect = Content.Load<SoundEffect>("everythingbegins");
             // The looping tracks keep playing until they are stopped. Non-looping ones end after a
             // single play.
-            theme = test.CreateInstance();
+            theme = soundEffect.CreateInstance();
             theme.IsLooped = true;
             theme.Volume = .5f;
-            test = Content.Load<SoundEffect>("CDHsong");
-            serrasong = test.CreateInstance();
+            soundEffect = Content.Load<SoundEffect>("CDHsong");
+            serrasong = soundEffect.CreateInstance();
             serrasong.IsLooped = true;
             serrasong.Volume = .5f;
 
-            test = Content.Load<SoundEffect>("frontsound");
-            frontsound = test.CreateInstance();
+            soundEffect = Content.Load<SoundEffect>("frontsound");
+            frontsound = soundEffect.CreateInstance();
             frontsound.IsLooped = true;
             // These looping sounds are created at zero volume, so starting them makes no sound
             // until their volume is raised.
             frontsound.Volume = 0.0f;
 
-            test = Content.Load<SoundEffect>("sidesound");
-            sidesound = test.CreateInstance();
+            soundEffect = Content.Load<SoundEffect>("sidesound");
+            sidesound = soundEffect.CreateInstance();
             sidesound.IsLooped = true;
             sidesound.Volume = 0.0f;
 
-            test = Content.Load<SoundEffect>("artofgardens");
-            gamesong = test.CreateInstance();
+            soundEffect = Content.Load<SoundEffect>("artofgardens");
+            gamesong = soundEffect.CreateInstance();
             gamesong.IsLooped = true;
             gamesong.Volume = .5f;
-            test = Content.Load<SoundEffect>("cheer");
-            cheer = test.CreateInstance();
+            soundEffect = Content.Load<SoundEffect>("cheer");
+            cheer = soundEffect.CreateInstance();
             cheer.IsLooped = false;
             cheer.Volume = .5f;            
-            test = Content.Load<SoundEffect>("weee");
-            weee = test.CreateInstance();
+            soundEffect = Content.Load<SoundEffect>("weee");
+            weee = soundEffect.CreateInstance();
             weee.IsLooped = false;
             weee.Volume = .5f;            
-            test = Content.Load<SoundEffect>("smack");
-            smack = test.CreateInstance();
+            soundEffect = Content.Load<SoundEffect>("smack");
+            smack = soundEffect.CreateInstance();
             smack.IsLooped = false;
             smack.Volume = .5f;
 
@@ -523,7 +523,7 @@ namespace Sledder
             effect.Dispose();
             speedometer.Dispose();
             needle.Dispose();
-            test.Dispose();
+            soundEffect.Dispose();
             count.Dispose();
             go.Dispose();
             select.Dispose();

@@ -212,13 +212,12 @@ namespace Sledder
 
 				device.VertexDeclaration = terrainVertexDeclaration;
 
-				// Holds the vertex count, not a stride: buffer bytes divided by bytes per vertex.
-				int terrainVertexStride = terrainVertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes;
+				int terrainVertexCount = terrainVertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes;
 				// Assumes 32-bit indices. For example, 6000 indices take 24000 bytes, and 24000 /
 				// 4 / 3 gives 2000 triangles.
 				int terrainTriangleTotal = terrainIndexBuffer.SizeInBytes / sizeof(int) / 3;
 				device.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0,
-					terrainVertexStride, 0, terrainTriangleTotal);
+					terrainVertexCount, 0, terrainTriangleTotal);
 				pass.End();
 			}
 			effect.End();
@@ -254,10 +253,10 @@ namespace Sledder
 
 				device.VertexDeclaration = terrainGreaterVertexDeclaration;
 
-				int terrainGreaterVertexStride = terrainGreaterVertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes;
+				int terrainGreaterVertexCount = terrainGreaterVertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes;
 				int terrainGreaterTriangleTotal = terrainGreaterIndexBuffer.SizeInBytes / sizeof(int) / 3;
 				device.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0,
-					terrainGreaterVertexStride, 0, terrainGreaterTriangleTotal);
+					terrainGreaterVertexCount, 0, terrainGreaterTriangleTotal);
 				pass.End();
 			}
 			effect.End();

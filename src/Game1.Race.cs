@@ -119,13 +119,13 @@ namespace Sledder
 
                 if (sourceSLED.velocity.Length() > 0)
                 {
-                    Vector3 temp = sourceSLED.velocity / sourceSLED.velocity.Length();
+                    Vector3 direction = sourceSLED.velocity / sourceSLED.velocity.Length();
                     // The factor ranges from .99 to 1.0. Sliding fully sideways (dot 0) loses 1%
                     // of horizontal speed per call, while moving along the nose (dot ±1) loses
                     // nothing. Abs means riding backwards is not slowed.
-                    float dotp2 = .99f + (.01f) * (float)Math.Abs(VCALC.dotProduct(temp, sourceSLED.front));
-                    sourceSLED.velocity.X = sourceSLED.velocity.X * dotp2; //DON'T GET TO EXCITED IF YOU ARE GOING UP HILL.
-                    sourceSLED.velocity.Z = sourceSLED.velocity.Z * dotp2;
+                    float friction = .99f + (.01f) * (float)Math.Abs(VCALC.dotProduct(direction, sourceSLED.front));
+                    sourceSLED.velocity.X = sourceSLED.velocity.X * friction; //DON'T GET TO EXCITED IF YOU ARE GOING UP HILL.
+                    sourceSLED.velocity.Z = sourceSLED.velocity.Z * friction;
                 }
 
 
@@ -134,7 +134,7 @@ namespace Sledder
 
                 ///ADVANCE SKIS- COMPLICATED
                 //CALCULATE PLAYER CURRENT ELEVATION
-                float i = 0;
+                float groundheight = 0;
                 sourceSLED.midair = true;
                 int normalcount = 0;
                 Vector3 avgNormal = Vector3.Zero;
@@ -142,8 +142,8 @@ namespace Sledder
 
                 for (int j = 0; j < sourceSLED.numOfContacts; j++)
                 {
-                    i = getlocalheight(sourceSLED.position.X + sourceSLED.contactPoint[j].position.X, sourceSLED.position.Z + sourceSLED.contactPoint[j].position.Z);
-                    if (i > sourceSLED.position.Y + sourceSLED.contactPoint[j].position.Y)
+                    groundheight = getlocalheight(sourceSLED.position.X + sourceSLED.contactPoint[j].position.X, sourceSLED.position.Z + sourceSLED.contactPoint[j].position.Z);
+                    if (groundheight > sourceSLED.position.Y + sourceSLED.contactPoint[j].position.Y)
                     {
                         sourceSLED.contactPoint[j].inContact = true;
                         //collosion resonse
@@ -152,7 +152,7 @@ namespace Sledder
                         // frame may use whatever length it already had.
                         sourceSLED.velocity = sourceSLED.velocity + lastNormal * rF;
 
-                        float diff = (i - (sourceSLED.position.Y + sourceSLED.contactPoint[j].position.Y));
+                        float diff = (groundheight - (sourceSLED.position.Y + sourceSLED.contactPoint[j].position.Y));
                         // Only the front contact points add torque. If one of the last two points
                         // touches the ground before the game is over, the sled crashes instead of
                         // being rotated.
@@ -220,12 +220,12 @@ namespace Sledder
 
                 //DO TURNING
 
-                float dotp = (-.05f) * (float)VCALC.dotProduct(avgNormal, VCALC.projectVectorOntoPlane(sourceSLED.right, Vector3.UnitY));
-                sourceSLED.rotateVelocity(0, dotp, 0, VCALC);
+                float turn = (-.05f) * (float)VCALC.dotProduct(avgNormal, VCALC.projectVectorOntoPlane(sourceSLED.right, Vector3.UnitY));
+                sourceSLED.rotateVelocity(0, turn, 0, VCALC);
                 // The velocity and the body are turned by the same yaw, so the sled carves instead
-                // of drifting. If avgNormal is zero because the sled is in the air, dotp is 0 and
+                // of drifting. If avgNormal is zero because the sled is in the air, turn is 0 and
                 // no turn happens.
-                sourceSLED.rotate(0, dotp, 0, VCALC);
+                sourceSLED.rotate(0, turn, 0, VCALC);
 
                 sourceSLED.move();
             }
@@ -242,12 +242,12 @@ namespace Sledder
             /// does the same thing as calculateSledMotion() but simpler
             if (sourceSLED.velocity.Length() > 0)
             {
-                Vector3 temp = sourceSLED.velocity / sourceSLED.velocity.Length();
+                Vector3 direction = sourceSLED.velocity / sourceSLED.velocity.Length();
                 // Without Abs the factor ranges from .8 to 1.0. Moving backwards (dot -1) loses
                 // 20% per call, which is harsher than the .99 floor in calculateSledMotion.
-                float dotp2 = .9f + (.1f) * (float)VCALC.dotProduct(temp, sourceSLED.front);
-                sourceSLED.velocity.X = sourceSLED.velocity.X * dotp2;
-                sourceSLED.velocity.Z = sourceSLED.velocity.Z * dotp2;
+                float friction = .9f + (.1f) * (float)VCALC.dotProduct(direction, sourceSLED.front);
+                sourceSLED.velocity.X = sourceSLED.velocity.X * friction;
+                sourceSLED.velocity.Z = sourceSLED.velocity.Z * friction;
             }
 
 
@@ -256,7 +256,7 @@ namespace Sledder
 
             ///ADVANCE SKIS- COMPLICATED
             //CALCULATE PLAYER CURRENT ELEVATION
-            float i = 0;
+            float groundheight = 0;
             sourceSLED.midair = true;
             int normalcount = 0;
             Vector3 avgNormal = Vector3.Zero;
@@ -264,14 +264,14 @@ namespace Sledder
 
             for (int j = 0; j < sourceSLED.numOfContacts; j++)
             {
-                i = getlocalheight(sourceSLED.position.X + sourceSLED.contactPoint[j].position.X, sourceSLED.position.Z + sourceSLED.contactPoint[j].position.Z);
-                if (i > sourceSLED.position.Y + sourceSLED.contactPoint[j].position.Y)
+                groundheight = getlocalheight(sourceSLED.position.X + sourceSLED.contactPoint[j].position.X, sourceSLED.position.Z + sourceSLED.contactPoint[j].position.Z);
+                if (groundheight > sourceSLED.position.Y + sourceSLED.contactPoint[j].position.Y)
                 {
                     //collosion resonse
                     float rF = .002f;
                     sourceSLED.velocity = sourceSLED.velocity + lastNormal * rF;
 
-                    float diff = (i - (sourceSLED.position.Y + sourceSLED.contactPoint[j].position.Y));
+                    float diff = (groundheight - (sourceSLED.position.Y + sourceSLED.contactPoint[j].position.Y));
                     if (j < sourceSLED.numOfContacts - 2)//(the last two check points are only there to make sure the sled is landing skis first, not the scarf.
                         angularVelocity = angularVelocity - (diff) * (rotationSpeed) * VCALC.crossProductLH(sourceSLED.contactPoint[j].position - sourceSLED.COM, lastNormal);
                     else
@@ -299,7 +299,7 @@ namespace Sledder
 
         public float RandomNumberBetween(float min, float max)
         {
-            return MathHelper.Lerp(min, max, (float)randy.NextDouble());
+            return MathHelper.Lerp(min, max, (float)random.NextDouble());
         }
 
         void triggerSnowSplash(sled sourceSLED)
@@ -327,19 +327,19 @@ namespace Sledder
                 // The side spread is ±2, halved to ±1 times the speed. The vertical spread
                 // is ±3.5 / 3, about ±1.17, and the forward spread is ±1.5 / 4, about
                 // ±.375. This gives a burst that is wider than it is deep.
-                float spread = (.5f - (float)randy.NextDouble()) * 4;
+                float spread = (.5f - (float)random.NextDouble()) * 4;
                 sourceSLED.BLOWER.rearSNOW[i].velocity.X = sourceSLED.BLOWER.rearSNOW[i].velocity.X + (spread / 2.0f) * sourceSLED.BLOWER.rearSNOW[i].velocity.Length();
-                spread = (.5f - (float)randy.NextDouble()) * 7;
+                spread = (.5f - (float)random.NextDouble()) * 7;
                 sourceSLED.BLOWER.rearSNOW[i].velocity.Y = sourceSLED.BLOWER.rearSNOW[i].velocity.Y + (spread / 3.0f) * sourceSLED.BLOWER.rearSNOW[i].velocity.Length();
-                spread = (.5f - (float)randy.NextDouble()) * 3;
+                spread = (.5f - (float)random.NextDouble()) * 3;
                 sourceSLED.BLOWER.rearSNOW[i].velocity.Z = sourceSLED.BLOWER.rearSNOW[i].velocity.Z + (spread / 4.0f) * sourceSLED.BLOWER.rearSNOW[i].velocity.Length();
 
 
-                spread = (.5f - (float)randy.NextDouble()) * 6;
+                spread = (.5f - (float)random.NextDouble()) * 6;
                 sourceSLED.BLOWER.sideSNOW[i].velocity.X = sourceSLED.BLOWER.sideSNOW[i].velocity.X + (spread / 1.5f) * sourceSLED.BLOWER.sideSNOW[i].velocity.Length();
-                spread = (.5f - (float)randy.NextDouble()) * 4;
+                spread = (.5f - (float)random.NextDouble()) * 4;
                 sourceSLED.BLOWER.sideSNOW[i].velocity.Y = sourceSLED.BLOWER.sideSNOW[i].velocity.Y + (spread / 2.5f) * sourceSLED.BLOWER.sideSNOW[i].velocity.Length();
-                spread = (.5f - (float)randy.NextDouble()) * 5;
+                spread = (.5f - (float)random.NextDouble()) * 5;
                 sourceSLED.BLOWER.sideSNOW[i].velocity.Z = sourceSLED.BLOWER.sideSNOW[i].velocity.Z + (spread / 3.5f) * sourceSLED.BLOWER.sideSNOW[i].velocity.Length();
 
 
@@ -872,10 +872,10 @@ namespace Sledder
                 // Each flake is placed 5 to 100 units ahead of the camera. Its sideways and
                 // vertical offsets are no larger than that distance, which fills a pyramid that
                 // widens with distance.
-                float randyvar = RandomNumberBetween(5, 100);
-                newParticlePosition = newParticlePosition + normal * randyvar;
-                newParticlePosition = newParticlePosition + front * RandomNumberBetween(-randyvar, randyvar);
-                newParticlePosition = newParticlePosition + up * RandomNumberBetween(-randyvar, randyvar);
+                float distance = RandomNumberBetween(5, 100);
+                newParticlePosition = newParticlePosition + normal * distance;
+                newParticlePosition = newParticlePosition + front * RandomNumberBetween(-distance, distance);
+                newParticlePosition = newParticlePosition + up * RandomNumberBetween(-distance, distance);
                 snowparticles.AddParticle(newParticlePosition, new Vector3(0, -5, 0));
             }
             // The camera is set after the flakes are added, so the particle system draws them from

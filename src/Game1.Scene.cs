@@ -25,17 +25,17 @@ namespace Sledder
             GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Clamp;
             GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Clamp;
 
-            Vector3 cameraMatrix = sourceSLED.cameraPosition;
+            Vector3 cameraPosition = sourceSLED.cameraPosition;
 
             // The dome is centred 1000 units below the camera so it follows the viewer and never
             // gets closer.
-            drawDome(cameraMatrix - 1000f * Vector3.UnitY, sourceSLED);
+            drawDome(cameraPosition - 1000f * Vector3.UnitY, sourceSLED);
 
             drawMountains(mountains, new Vector3(256, 50f, -256), sourceSLED);
 
-            DrawTerrain(Matrix.CreateLookAt(cameraMatrix, sourceSLED.FOCALPOINT, sourceSLED.cameraUp));
+            DrawTerrain(Matrix.CreateLookAt(cameraPosition, sourceSLED.FOCALPOINT, sourceSLED.cameraUp));
 
-            DrawGreaterTerrain(Matrix.CreateLookAt(cameraMatrix, sourceSLED.FOCALPOINT, sourceSLED.cameraUp));
+            DrawGreaterTerrain(Matrix.CreateLookAt(cameraPosition, sourceSLED.FOCALPOINT, sourceSLED.cameraUp));
 
             RenderState rs = this.device.RenderState;
 
@@ -466,11 +466,11 @@ namespace Sledder
                 spriteBatch.Begin();
                 // The title spins at 10 radians per second and is clamped at one full turn,
                 // reached near introT 9.63. Its scale reaches 1 only at introT 10.
-                float angulartest = (introT - 9) * 10;
-                float sizetest = (introT - 9);
-                if (sizetest > 1) sizetest = 1;
-                if (angulartest > 2 * (float)Math.PI) angulartest = 2 * (float)Math.PI;
-                spriteBatch.Draw(murder, new Vector2(400, 300), null, Color.White, angulartest, new Vector2(400, 300), sizetest, SpriteEffects.None, 1f);
+                float angle = (introT - 9) * 10;
+                float size = (introT - 9);
+                if (size > 1) size = 1;
+                if (angle > 2 * (float)Math.PI) angle = 2 * (float)Math.PI;
+                spriteBatch.Draw(murder, new Vector2(400, 300), null, Color.White, angle, new Vector2(400, 300), size, SpriteEffects.None, 1f);
                 float p = (introT - 9f);
                 if (p < 0) p = 0;
                 if (p > 1) p = 1;

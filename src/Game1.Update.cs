@@ -684,7 +684,7 @@ namespace Sledder
         /// </summary>
         public void introCam(sled sourceSLED)
         {
-            Vector3 start = new Vector3(550, moveSpeed, -450);
+            Vector3 start = new Vector3(550, 30, -450);
             Vector3 mid = 10 * new Vector3(15, 24, -20);
             Vector3 end = 1 * sourceSLED.position + 1 * sourceSLED.camAnchor;
 
@@ -697,10 +697,10 @@ namespace Sledder
             {
 
                 // j runs from 0 to 1 over leveltime 4 to 8. For example, at leveltime 6 j is 0.5,
-                // sin(0.5π) is 1, and the full (-50, moveSpeed, 0) offset is added. The offset is
+                // sin(0.5π) is 1, and the full (-50, 30, 0) offset is added. The offset is
                 // 0 at both ends.
                 float j = (leveltime - 4) / 4;
-                sourceSLED.cameraPosition = mid + ((end - mid) * j) + new Vector3(-50, moveSpeed, 0) * (float)Math.Sin(j * Math.PI);
+                sourceSLED.cameraPosition = mid + ((end - mid) * j) + new Vector3(-50, 30, 0) * (float)Math.Sin(j * Math.PI);
                 // The focal point's -100 z offset shrinks to 0 as j reaches 1, which matches
                 // countdownCam at the handover.
                 sourceSLED.FOCALPOINT = sourceSLED.position + 10 * sourceSLED.front + 3 * sourceSLED.up + new Vector3(0, 0, -100) * (1 - j);
@@ -772,11 +772,11 @@ namespace Sledder
 
         private void menuCam()
         {
-            // T falls by 0.005 per frame, so one full orbit of radius 200 around (300, 150, -300)
+            // menuCamAngle falls by 0.005 per frame, so one full orbit of radius 200 around (300, 150, -300)
             // takes about 1257 frames.
-            T -= 0.005f;
+            menuCamAngle -= 0.005f;
 
-            Vector3 wiggles = new Vector3(200 * (float)Math.Sin((double)T), -110 * (float)Math.Sin((double)T), 200 * (float)Math.Cos((double)T));
+            Vector3 wiggles = new Vector3(200 * (float)Math.Sin((double)menuCamAngle), -110 * (float)Math.Sin((double)menuCamAngle), 200 * (float)Math.Cos((double)menuCamAngle));
             SLED.cameraPosition = Vector3.Lerp(SLED.cameraPosition, new Vector3(300, 150, -300) + wiggles, 0.1f);
             SLED.FOCALPOINT = Vector3.Lerp(SLED.FOCALPOINT, new Vector3(300, 0, -300), 0.1f);
         }

@@ -73,7 +73,7 @@ namespace Sledder
 
 		// audio
 		float introT = 0;
-		SoundEffect test;
+		SoundEffect soundEffect;
 		SoundEffectInstance noway;
 		SoundEffectInstance count;
 		SoundEffectInstance go;
@@ -194,7 +194,7 @@ namespace Sledder
 		AvatarBlendedAnimation blendedAnimation2;
 		IList<Matrix> currentBoneTransforms;
 
-		float T = 0;
+		float menuCamAngle = 0;
 
 		#endregion
 
@@ -580,10 +580,10 @@ namespace Sledder
                         // Outside the hill, height falls with X: 424.8 at X=-512, 220 at X=0 and
                         // 15.2 at X=512. Up to 5 units of random jitter are added.
                         height = (220 - sX / 2.5f);
-                        height += (float)randy.NextDouble() * 5f;
+                        height += (float)random.NextDouble() * 5f;
                         // Tree instances added here carry true, unlike hill trees. They are only
                         // placed well outside the hill edges.
-                        if ((randy.NextDouble() > 0.9) && (sZ > 0 || sZ < -502 || sX < 0 || sX > 582))
+                        if ((random.NextDouble() > 0.9) && (sZ > 0 || sZ < -502 || sX < 0 || sX > 582))
                         {
                             treeInstances.Add(new TreeInstance(new Vector3(sX, height, sZ), 0, true));
                         }
@@ -598,7 +598,7 @@ namespace Sledder
                             if (height == 0)
                             {
                                 height = (220 - sX / 2.5f);
-                                if (randy.NextDouble() > 0.95)
+                                if (random.NextDouble() > 0.95)
                                 {
                                 }
                             }
@@ -613,7 +613,7 @@ namespace Sledder
                             if (height == 0)
                             {
                                 height = 220 - sX / 2.5f;
-                                if (randy.NextDouble() > 0.8f)
+                                if (random.NextDouble() > 0.8f)
                                 {
                                 }
                             }

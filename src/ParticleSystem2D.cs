@@ -160,7 +160,7 @@ namespace Sledder
         {
             // the number of particles for this effect is random, but
             // clamps between minNumParticles and maxNumParticles
-            var numParticles = game.randy.Next(minNumParticles, maxNumParticles);
+            var numParticles = game.random.Next(minNumParticles, maxNumParticles);
 
             // Stops early when the pool is exhausted, so a burst may come out smaller, but nothing
             // is allocated.

@@ -21,12 +21,12 @@ namespace Sledder
             // or 1.
             normal = new Vector3[550, 550, 2];
 
-            for (int triangle = 0; triangle < 100; triangle++)
+            for (int x = 0; x < 100; x++)
             {
-                for (int N = 0; N < 100; N++)
+                for (int y = 0; y < 100; y++)
                 {
-                    normal[triangle, N, 0] = Vector3.Zero;
-                    normal[triangle, N, 1] = Vector3.Zero;
+                    normal[x, y, 0] = Vector3.Zero;
+                    normal[x, y, 1] = Vector3.Zero;
                 }
             }
         }
