@@ -302,12 +302,12 @@ namespace Sledder
 
             // The yaw is measured from +Z toward +X, using the front vector flattened onto the XZ
             // plane, so it ignores slope.
-            float yaw = (float)Math.Atan2((double)flatFront.X, (double)flatFront.Z);
+            float yaw = (float)Math.Atan2(flatFront.X, flatFront.Z);
 
 
             // now we have to calculate "roll" and "pitch"
             // pitch -- rotation about the X axis is precisely the .Y value of the gradient, so
-            float pitch = (float)Math.Asin((double)modelSled.front.Y);
+            float pitch = (float)Math.Asin(modelSled.front.Y);
 
             // roll -- first create our algorithm
 
@@ -325,11 +325,11 @@ namespace Sledder
                 // plane gives a roll of 10 degrees.
                 if (Math.Sign(modelSled.right.Y) == 1)
                 {
-                    roll = (float)(Math.PI / 2) - (float)Math.Acos((double)angle_cos);
+                    roll = (float)(Math.PI / 2) - (float)Math.Acos(angle_cos);
                 }
                 else
                 {
-                    roll = -(float)(Math.PI / 2) + (float)Math.Acos((double)angle_cos);
+                    roll = -(float)(Math.PI / 2) + (float)Math.Acos(angle_cos);
                 }
             }
             catch

@@ -123,7 +123,7 @@ namespace Sledder
                     // The factor ranges from .99 to 1.0. Sliding fully sideways (dot 0) loses 1%
                     // of horizontal speed per call, while moving along the nose (dot ±1) loses
                     // nothing. Abs means riding backwards is not slowed.
-                    float friction = .99f + (.01f) * (float)Math.Abs(VCALC.dotProduct(direction, sourceSLED.front));
+                    float friction = .99f + (.01f) * Math.Abs(VCALC.dotProduct(direction, sourceSLED.front));
                     sourceSLED.velocity.X = sourceSLED.velocity.X * friction; //DON'T GET TO EXCITED IF YOU ARE GOING UP HILL.
                     sourceSLED.velocity.Z = sourceSLED.velocity.Z * friction;
                 }
@@ -199,7 +199,7 @@ namespace Sledder
                     // a steep face.
                     if (Math.Abs(VCALC.dotProduct(sourceSLED.velocity, avgNormal)) < Math.Abs(VCALC.dotProduct(sourceSLED.velocity, Vector3.UnitY)))
                     {
-                        sourceSLED.velocity = sourceSLED.velocity - ((float)VCALC.dotProduct(avgNormal, sourceSLED.velocity)) * avgNormal; //take out any of the y components of the vector, unless they are supported by the rest of the things in the system.
+                        sourceSLED.velocity = sourceSLED.velocity - VCALC.dotProduct(avgNormal, sourceSLED.velocity) * avgNormal; //take out any of the y components of the vector, unless they are supported by the rest of the things in the system.
                     }
 
 
@@ -220,7 +220,7 @@ namespace Sledder
 
                 //DO TURNING
 
-                float turn = (-.05f) * (float)VCALC.dotProduct(avgNormal, VCALC.projectVectorOntoPlane(sourceSLED.right, Vector3.UnitY));
+                float turn = (-.05f) * VCALC.dotProduct(avgNormal, VCALC.projectVectorOntoPlane(sourceSLED.right, Vector3.UnitY));
                 sourceSLED.rotateVelocity(0, turn, 0, VCALC);
                 // The velocity and the body are turned by the same yaw, so the sled carves instead
                 // of drifting. If avgNormal is zero because the sled is in the air, turn is 0 and
@@ -245,7 +245,7 @@ namespace Sledder
                 Vector3 direction = sourceSLED.velocity / sourceSLED.velocity.Length();
                 // Without Abs the factor ranges from .8 to 1.0. Moving backwards (dot -1) loses
                 // 20% per call, which is harsher than the .99 floor in calculateSledMotion.
-                float friction = .9f + (.1f) * (float)VCALC.dotProduct(direction, sourceSLED.front);
+                float friction = .9f + (.1f) * VCALC.dotProduct(direction, sourceSLED.front);
                 sourceSLED.velocity.X = sourceSLED.velocity.X * friction;
                 sourceSLED.velocity.Z = sourceSLED.velocity.Z * friction;
             }

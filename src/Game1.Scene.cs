@@ -208,7 +208,7 @@ namespace Sledder
                     // - 5 (0 at 5, 1 at 6). After that it is held at full.
                     if (countdowntime > 2)
                     {
-                        this.drawHUD((float)this.leveltime - 5, sourceSLED);
+                        this.drawHUD(this.leveltime - 5, sourceSLED);
                     }
                     else
                     {
@@ -264,7 +264,7 @@ namespace Sledder
                     // scale drops from 1 to 0.
                     if (this.leveltime < 9)
                     {
-                        float xoffset = (float) this.leveltime - 8;
+                        float xoffset = this.leveltime - 8;
 
                         if (this.players == 1)
                             spriteBatch.DrawString(gothFont, "Go!", new Vector2(250 - 200 * xoffset, 250), Color.LimeGreen, 0f, new Vector2(0, 100), 1 - xoffset, SpriteEffects.None, 1f);
@@ -285,12 +285,12 @@ namespace Sledder
                             this.drawHUD(1, sourceSLED);
                             if (transition == 0)
                             {
-                                this.drawFinishHUD((float)sourceSLED.completionTime + 8 + 1 - (float)this.leveltime, sourceSLED, gameTime);
+                                this.drawFinishHUD(sourceSLED.completionTime + 8 + 1 - this.leveltime, sourceSLED, gameTime);
                             }
                         }
                         else if (this.leveltime < this.SLED.completionTime + 8 + 2)
                         {
-                            this.drawHUD((float)sourceSLED.completionTime + 8 + 2 - (float)this.leveltime, sourceSLED);
+                            this.drawHUD(sourceSLED.completionTime + 8 + 2 - this.leveltime, sourceSLED);
                             if (transition == 0)
                             {
                                 this.drawFinishHUD(0, sourceSLED, gameTime);
@@ -319,11 +319,11 @@ namespace Sledder
                     // span.
                     if (this.leveltime < this.SLED.completionTime + 8 + 1)
                     {
-                        this.drawHUD((float)sourceSLED.completionTime + 8 + 1 - (float)this.leveltime, sourceSLED);
+                        this.drawHUD(sourceSLED.completionTime + 8 + 1 - this.leveltime, sourceSLED);
                     }
                     if (this.leveltime < this.SLED.completionTime + 8 + 2)
                     {
-                        this.drawCrashHUD(((float)this.SLED.completionTime + 8 + 2 - (float)this.leveltime) / 2);
+                        this.drawCrashHUD((this.SLED.completionTime + 8 + 2 - this.leveltime) / 2);
                     }
                     else
                     {
@@ -350,14 +350,14 @@ namespace Sledder
             spriteBatch.Draw(pauseoverlay, Vector2.Zero, Color.White);
             // pausetransition may be negative; Abs lets the board slide off to the right by 600
             // pixels in either direction.
-            spriteBatch.Draw(menuboard, new Vector2(400 + 600 * (float)Math.Abs(pausetransition), 0), Color.White);
+            spriteBatch.Draw(menuboard, new Vector2(400 + 600 * Math.Abs(pausetransition), 0), Color.White);
             if (transition == 0)
             {
                 if (showInstructions == false)
                 {
                     // The pointer row is 95 + (pauseSelection + 1) * 60, so selection 0 to 3 lines
                     // up just above the four items at 160, 220, 280 and 340.
-                    spriteBatch.Draw(pointer, new Vector2(430 + 600 * (float)Math.Abs(pausetransition), 95 + (pauseSelection + 1) * 60), Color.White);
+                    spriteBatch.Draw(pointer, new Vector2(430 + 600 * Math.Abs(pausetransition), 95 + (pauseSelection + 1) * 60), Color.White);
                     spriteBatch.DrawString(Font3, "Resume", new Vector2(480 + 600 * Math.Abs(pausetransition), 160), Color.White);
                     spriteBatch.DrawString(Font3, "Instructions", new Vector2(480 + 600 * Math.Abs(pausetransition), 220), Color.White);
                     spriteBatch.DrawString(Font3, "Restart", new Vector2(480 + 600 * Math.Abs(pausetransition), 280), Color.White);

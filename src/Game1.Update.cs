@@ -25,7 +25,7 @@ namespace Sledder
                 item.Update(gameTime);
                 if (!item.offMap)
                 {
-                    item.updateH((float)(0 + getlocalheight(item.position.X, item.position.Z)));
+                    item.updateH(getlocalheight(item.position.X, item.position.Z));
                 }
                 else
                 {
@@ -776,7 +776,7 @@ namespace Sledder
             // takes about 1257 frames.
             menuCamAngle -= 0.005f;
 
-            Vector3 wiggles = new Vector3(200 * (float)Math.Sin((double)menuCamAngle), -110 * (float)Math.Sin((double)menuCamAngle), 200 * (float)Math.Cos((double)menuCamAngle));
+            Vector3 wiggles = new Vector3(200 * (float)Math.Sin(menuCamAngle), -110 * (float)Math.Sin(menuCamAngle), 200 * (float)Math.Cos(menuCamAngle));
             SLED.cameraPosition = Vector3.Lerp(SLED.cameraPosition, new Vector3(300, 150, -300) + wiggles, 0.1f);
             SLED.FOCALPOINT = Vector3.Lerp(SLED.FOCALPOINT, new Vector3(300, 0, -300), 0.1f);
         }
@@ -798,7 +798,7 @@ namespace Sledder
                 float t = 0;
 
                 // t is fixed at 0, so wiggles is always (0, 0, 200).
-                Vector3 wiggles = new Vector3(200 * (float)Math.Sin((double)t), -110 * (float)Math.Sin((double)t), 200 * (float)Math.Cos((double)t));
+                Vector3 wiggles = new Vector3(200 * (float)Math.Sin(t), -110 * (float)Math.Sin(t), 200 * (float)Math.Cos(t));
                 SLED.cameraPosition = Vector3.Lerp(SLED.cameraPosition, new Vector3(300, 150, -300) + wiggles, 0.03f);
                 SLED.FOCALPOINT = Vector3.Lerp(SLED.FOCALPOINT, new Vector3(300, 0, -300), 0.03f);
             }

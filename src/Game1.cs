@@ -550,8 +550,8 @@ namespace Sledder
                     // trees and signs use the same mapping.
                     terrainVertices[x + y * terrainWidth].Position = new Vector3(x, heightData[x, y], -y);
                     // UVs divide by 510, so a 510-pixel-wide map spans (x+1)/510, about 0..1.
-                    terrainVertices[x + y * terrainWidth].TextureCoordinate.X = (float)(x+1) / (float)(510f);
-                    terrainVertices[x + y * terrainWidth].TextureCoordinate.Y = (float)(y + 1) / (float)(510f);
+                    terrainVertices[x + y * terrainWidth].TextureCoordinate.X = (x+1) / 510f;
+                    terrainVertices[x + y * terrainWidth].TextureCoordinate.Y = (y + 1) / 510f;
 
                 }
             }
@@ -620,8 +620,8 @@ namespace Sledder
                         }
                     }
                     terrainVertices[x + y * terrainGreaterWidth].Position = new Vector3(sX, height, sZ);
-                    terrainVertices[x + y * terrainGreaterWidth].TextureCoordinate.X = (float)(x ) / (float)(terrainGreaterWidth);
-                    terrainVertices[x + y * terrainGreaterWidth].TextureCoordinate.Y = (float)(y ) / (float)(terrainGreaterLength);
+                    terrainVertices[x + y * terrainGreaterWidth].TextureCoordinate.X = (float)x / terrainGreaterWidth;
+                    terrainVertices[x + y * terrainGreaterWidth].TextureCoordinate.Y = (float)y / terrainGreaterLength;
                 }
             }
             // A second, in-place pass averages the four direct neighbours. Border vertices keep

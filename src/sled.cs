@@ -173,9 +173,9 @@ namespace Sledder
         public void rotateVelocity(float xrot, float yrot, float zrot, vCalc VCALC)
         {
             // rotates velocity by x, then y, then z
-            Vector3 velocity0 = front * (float)VCALC.dotProduct(velocity, front);
-            Vector3 velocity1 = right * (float)VCALC.dotProduct(velocity, right);
-            Vector3 velocity2 = up * (float)VCALC.dotProduct(velocity, up);
+            Vector3 velocity0 = front * VCALC.dotProduct(velocity, front);
+            Vector3 velocity1 = right * VCALC.dotProduct(velocity, right);
+            Vector3 velocity2 = up * VCALC.dotProduct(velocity, up);
 
             if (xrot != 0)
             {
@@ -193,9 +193,9 @@ namespace Sledder
         }
         public void turnVelocity(float turn, vCalc VCALC)
         {
-            Vector3 velocity0 = front * (float)VCALC.dotProduct(velocity, front);
-            Vector3 velocity1 = right * (float)VCALC.dotProduct(velocity, right);
-            Vector3 velocity2 = up * (float)VCALC.dotProduct(velocity, up);
+            Vector3 velocity0 = front * VCALC.dotProduct(velocity, front);
+            Vector3 velocity1 = right * VCALC.dotProduct(velocity, right);
+            Vector3 velocity2 = up * VCALC.dotProduct(velocity, up);
 
             if (turn != 0)
             {
@@ -206,7 +206,7 @@ namespace Sledder
         }
         public void turnToVelocity(vCalc VCALC)
         {
-            float turn = (float)VCALC.dotProduct(velocity, right);
+            float turn = VCALC.dotProduct(velocity, right);
 
             // Yaws toward the direction of travel. For example, a sideways speed of 0.3 gives a
             // turn of -0.01 rad per call.

@@ -55,7 +55,7 @@ namespace Sledder
         public void blow(sled SLED, SoundEffectInstance front, SoundEffectInstance side)
         {
             // velocity vector dotted with normal value * velocity = habitual snow blowing force 
-            float refdot = (float)VCALC.dotProduct(SLED.front, SLED.velocity);
+            float refdot = VCALC.dotProduct(SLED.front, SLED.velocity);
             if (refdot > 0)
             {
                 // The timeout falls by forward speed each call. While speed stays at 0.8 or less
@@ -105,7 +105,7 @@ namespace Sledder
             {
                 front.Volume = 0;
             }
-            float rotdot = (float)VCALC.dotProduct(SLED.right, SLED.velocity);
+            float rotdot = VCALC.dotProduct(SLED.right, SLED.velocity);
             if (Math.Abs(rotdot) / 0.5f < 1.0f)
             {
                 side.Volume = Math.Abs(rotdot) / 1.0f;
@@ -119,7 +119,7 @@ namespace Sledder
 
                 // Sideways speed is weighted by 15. For example, |rotdot| = 0.1 takes 1.5 off per
                 // call, so a puff fires on almost every call.
-                sideTimeout -= (float)Math.Abs(rotdot) * 15.0f;
+                sideTimeout -= Math.Abs(rotdot) * 15.0f;
                 if (sideTimeout < 0.0f)
                 {
                     sideTimeout = 1.0f;
@@ -131,7 +131,7 @@ namespace Sledder
                     j = (float)(rand.NextDouble() * 2.0) - 1.0f;
                     // j*2 - 1 places the puff between 3 units behind and 1 unit ahead along front,
                     // since j is in [-1, 1].
-                    sideSNOW[sideIndex].reset(jitter + SLED.position + SLED.front * (j*2.0f - 1.0f), SLED.velocity + SLED.right * rotdot * 0.65f + new Vector3(0, (float)Math.Abs(rotdot) * 1.3f * SLED.velocity.Length(), 0));
+                    sideSNOW[sideIndex].reset(jitter + SLED.position + SLED.front * (j*2.0f - 1.0f), SLED.velocity + SLED.right * rotdot * 0.65f + new Vector3(0, Math.Abs(rotdot) * 1.3f * SLED.velocity.Length(), 0));
                     sideIndex++;
                     if (sideIndex > 19) sideIndex = 0;
 
