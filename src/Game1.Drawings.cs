@@ -83,19 +83,19 @@ namespace Sledder
             string conditionname;
             // The condition codes are 0 = Clear, 1 = Snow, 2 = Dusk, 3 = Night. Any other value
             // shows as "Error".
-            if (conditions == 0)
+            if (conditions == DAY)
             {
                 conditionname = "Clear";
             }
-            else if (conditions == 2)
+            else if (conditions == DUSK)
             {
                 conditionname = "Dusk";
             }
-            else if (conditions == 3)
+            else if (conditions == NIGHT)
             {
                 conditionname = "Night";
             }
-            else if (conditions == 1)
+            else if (conditions == SNOW)
             {
                 conditionname = "Snow";
             }
@@ -325,11 +325,11 @@ namespace Sledder
                 // plane gives a roll of 10 degrees.
                 if (Math.Sign(modelSled.right.Y) == 1)
                 {
-                    roll = (float)(Math.PI / 2) - (float)Math.Acos(angle_cos);
+                    roll = MathHelper.PiOver2 - (float)Math.Acos(angle_cos);
                 }
                 else
                 {
-                    roll = -(float)(Math.PI / 2) + (float)Math.Acos(angle_cos);
+                    roll = -MathHelper.PiOver2 + (float)Math.Acos(angle_cos);
                 }
             }
             catch

@@ -472,7 +472,7 @@ protected void Back()
             if (hillNum == 0)
             {
                 LoadVertices("heightmap");
-                HILL.reset(new Vector3(93, 144, -73), new Vector3(0,(float)Math.PI,0),hillNum); 
+                HILL.reset(new Vector3(93, 144, -73), new Vector3(0,MathHelper.Pi,0),hillNum); 
             }
             else
             {
@@ -512,7 +512,7 @@ protected void Back()
                                 {
                                     
                                     LoadVertices("heightmap6");
-                                    HILL.reset(new Vector3(66, 190, -215), new Vector3(0, (float)Math.PI, 0), hillNum); 
+                                    HILL.reset(new Vector3(66, 190, -215), new Vector3(0, MathHelper.Pi, 0), hillNum); 
                                 }
                             }
                         }
@@ -955,9 +955,9 @@ protected void Back()
                                     // The shoulder buttons cycle the weather condition through 0
                                     // to 3, wrapping at both ends.
                                     conditions++;
-                                    if (conditions > 3)
+                                    if (conditions > NIGHT)
                                     {
-                                        conditions = 0;
+                                        conditions = DAY;
                                     }
                                 }
                                 if (((PAD.Buttons.LeftShoulder == ButtonState.Pressed) && (LASTPAD.Buttons.LeftShoulder == ButtonState.Released)))
@@ -965,7 +965,7 @@ protected void Back()
                                     conditions--;
                                     if (conditions < 0)
                                     {
-                                        conditions = 3;
+                                        conditions = NIGHT;
                                     }
                                 }
                             }
@@ -1101,9 +1101,9 @@ protected void Back()
                             if ((KEYS.IsKeyDown(Keys.Space)) && (LASTKEYS.IsKeyUp(Keys.Space)))
                             {
                                 conditions++;
-                                if (conditions > 3)
+                                if (conditions > NIGHT)
                                 {
-                                    conditions = 0;
+                                    conditions = DAY;
                                 }
                             }
 

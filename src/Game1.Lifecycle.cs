@@ -28,7 +28,7 @@ namespace Sledder
         Vector3 lightPosition = new Vector3(-0.5f, -0.5f, -0.0f);
         float terrainLight = 0.3f;
         float treeAmbientLight = 0.9f;
-        int conditions = 1;
+        int conditions = SNOW;
         // Each hill's default weather, in menu order.
         int[] defaultConditions = { SNOW, DAY, DUSK, SNOW, NIGHT, DAY };
         bool snowfalling = true;
@@ -88,7 +88,7 @@ namespace Sledder
         public int numOfTrees = 0;
         float leveltime = 0;
         public int levelStage = 0;
-        hill HILL = new hill(new Vector3(123f, 144f, -110f), new Vector3(0, (float)Math.PI, 0));
+        hill HILL = new hill(new Vector3(123f, 144f, -110f), new Vector3(0, MathHelper.Pi, 0));
         CustomAvatarAnimationPlayer[] customAnimations = new CustomAvatarAnimationPlayer[10];
         AvatarExpression customExpression = new AvatarExpression();
         normals terrainNormals = new normals();
@@ -147,7 +147,7 @@ namespace Sledder
             Components.Add(introParticles);
             // This reset replaces the position and rotation passed to the hill's constructor, and
             // it runs before any hill is drawn.
-            HILL.reset(new Vector3(93f, 144f, -73f), new Vector3(0, (float)Math.PI, 0), 0);
+            HILL.reset(new Vector3(93f, 144f, -73f), new Vector3(0, MathHelper.Pi, 0), 0);
             // All 250 tree slots and the first 50 sign slots are filled up front, matching the
             // array sizes, so later code can index them without null checks. numOfTrees and
             // numOfSigns track how many are actually in use.

@@ -110,14 +110,14 @@ namespace Sledder
 		/// </summary>
 		void drawDome(Vector3 location, sled sourceSLED)
 		{
-			if (conditions != 1)
+			if (conditions != SNOW)
 			{
 				Model model;
-				if (conditions == 0)
+				if (conditions == DAY)
 					model = domeDay;
-				else if (conditions == 2)
+				else if (conditions == DUSK)
 					model = domeDusk;
-				else if (conditions == 3)
+				else if (conditions == NIGHT)
 					model = domeNight;
 				else
 					model = domeDay;

@@ -464,7 +464,7 @@ namespace Sledder
         {
             // Only conditions 0 to 3 are handled. Any other value leaves the previous lighting and
             // snowfall unchanged.
-            if (conditions == 0) //DAY
+            if (conditions == DAY)
             {
                 snowfalling = false;
                 ambientLight = new Vector3(1f, 1f, 1f);
@@ -473,7 +473,7 @@ namespace Sledder
                 treeAmbientLight = .9f;
                 lightPosition = new Vector3(-.5f, -.5f, -0f);
             }
-            else if (conditions == 1) //SNOW
+            else if (conditions == SNOW)
             {
                 snowfalling = true;
                 ambientLight = new Vector3(1f, 1f, 1f);
@@ -482,7 +482,7 @@ namespace Sledder
                 treeAmbientLight = .9f;
                 lightPosition = new Vector3(-.5f, -.5f, -0f);
             }
-            else if (conditions == 2) //OVERCAST
+            else if (conditions == DUSK) //OVERCAST
             {
                 snowfalling = false;
                 ambientLight = new Vector3(.8f, .8f, .8f);
@@ -491,7 +491,7 @@ namespace Sledder
                 treeAmbientLight = .6f;
                 lightPosition = new Vector3(-.5f, -.2f, -0f);
             }
-            else if (conditions == 3) //NIGHT
+            else if (conditions == NIGHT)
             {
                 snowfalling = false;
                 ambientLight = new Vector3(.5f, .5f, .5f);

@@ -469,7 +469,7 @@ namespace Sledder
                 float angle = (introT - 9) * 10;
                 float size = (introT - 9);
                 if (size > 1) size = 1;
-                if (angle > 2 * (float)Math.PI) angle = 2 * (float)Math.PI;
+                if (angle > MathHelper.TwoPi) angle = MathHelper.TwoPi;
                 spriteBatch.Draw(murder, new Vector2(400, 300), null, Color.White, angle, new Vector2(400, 300), size, SpriteEffects.None, 1f);
                 float p = (introT - 9f);
                 if (p < 0) p = 0;

@@ -319,7 +319,7 @@ namespace Sledder
                             // leveltime advances by a fixed 0.016 per frame, about one 60 Hz
                             // frame. It does not use elapsed real time, and it stops while paused.
                             leveltime += 0.016f;
-                            if (conditions == 1)
+                            if (conditions == SNOW)
                             {
                                 generateFallingSnow(SLED);
                                 if (players == 2)

@@ -86,7 +86,7 @@ namespace Sledder
             }
             // COM, camAnchor and the axes are assigned only after this call, so this quarter turn
             // about Y affects just the contact points.
-            rotate(0.0f, (float)-Math.PI / 2.0f, 0.0f, new vCalc());
+            rotate(0.0f, -MathHelper.PiOver2, 0.0f, new vCalc());
             COM = new Vector3(0,0.9f,0.5f);
             camAnchor = new Vector3(0.0f, 9.25f, -9.0f);
             front = Vector3.UnitZ;
@@ -110,7 +110,7 @@ namespace Sledder
             {
                 contactPoint[i] = new contact(i);
             }
-            rotate(0.0f, (float)-Math.PI / 2.0f, 0.0f, new vCalc());
+            rotate(0.0f, -MathHelper.PiOver2, 0.0f, new vCalc());
             // reset uses a lower COM and camera anchor than the constructor does.
             COM = new Vector3(0, 0.4f, 0.5f);
             camAnchor = new Vector3(0.0f, 7.0f, -9.0f);
