@@ -316,23 +316,16 @@ namespace Sledder
                 }
                 /// BOOST
                 spriteBatch.Draw(boostmeter, new Vector2(-150 + 200* position, 100), Color.White);
-                ///redbar = boost <= .25f boost/4, 0, (1-boost)/4
                 Color bright = new Color(0, 1, 0.2f);
                 // The boost meter has four segments, each covering a quarter of boost. A segment
                 // is drawn in the bright colour once boost reaches its threshold, and in the dim
                 // colour below it.
                 Color dim = new Color(1, 0, 0.2f);
-                float redness;
-                Color bright2;
 
                 if (sourceSLED.boost >= 0.25f)
                     spriteBatch.Draw(boostbar, new Vector2(-150 + 200 * position, 400), bright);
                 else
                 {
-                    // The redness and bright2 values are worked out but no draw call uses them.
-                    // Only bright and dim are drawn.
-                    redness = sourceSLED.boost * 4;
-                    bright2 = new Color(1 - redness, redness, 0);
                     spriteBatch.Draw(boostbar, new Vector2(-150 + 200 * position, 400), dim);
                 }
 
@@ -340,8 +333,6 @@ namespace Sledder
                     spriteBatch.Draw(boostbar, new Vector2(-150 + 200 * position, 300), bright);
                 else
                 {
-                    redness = (sourceSLED.boost - 0.25f) * 4;
-                    bright2 = new Color(1 - redness, redness, 0);
                     spriteBatch.Draw(boostbar, new Vector2(-150 + 200 * position, 300), dim);
                 }
 
@@ -349,8 +340,6 @@ namespace Sledder
                     spriteBatch.Draw(boostbar, new Vector2(-150 + 200 * position, 200), bright);
                 else
                 {
-                    redness = (sourceSLED.boost - 0.5f) * 4;
-                    bright2 = new Color(1 - redness, redness, 0);
                     spriteBatch.Draw(boostbar, new Vector2(-150 + 200 * position, 200), dim);
                 }
 
@@ -359,8 +348,6 @@ namespace Sledder
                     spriteBatch.Draw(boostbar, new Vector2(-150 + 200 * position, 100), bright);
                 else
                 {
-                    redness = (sourceSLED.boost - 0.5f) * 4;
-                    bright2 = new Color(1 - redness, redness, 0);
                     spriteBatch.Draw(boostbar, new Vector2(-150 + 200 * position, 100), dim);
                 }
             }
@@ -391,11 +378,8 @@ namespace Sledder
 
                 /// BOOST
                 spriteBatch.Draw(boostmeter, new Vector2(-100 + 200 * position, 150), null, Color.White, 0f, new Vector2(50,200), .5f, SpriteEffects.None, 1f);
-                ///redbar = boost <= .25f boost/4, 0, (1-boost)/4
                 Color bright = new Color(0, 1, 0.2f);
                 Color dim = new Color(1, 0, 0.2f);
-                float redness;
-                Color bright2;
 
                 // Unlike the 1-player meter, these checks use strict >, so boost equal to exactly
                 // a quarter step still shows dim.
@@ -403,8 +387,6 @@ namespace Sledder
                     spriteBatch.Draw(boostbar, new Vector2(-100 + 200 * position, 300), null, bright, 0f, new Vector2(50, 200), .5f, SpriteEffects.None, 1f);
                 else
                 {
-                    redness = sourceSLED.boost * 4;
-                    bright2 = new Color(1 - redness, redness, 0);
                     spriteBatch.Draw(boostbar, new Vector2(-100 + 200 * position, 300), null, dim, 0f, new Vector2(50, 200), .5f, SpriteEffects.None, 1f);
                 }
 
@@ -412,8 +394,6 @@ namespace Sledder
                     spriteBatch.Draw(boostbar, new Vector2(-100 + 200 * position, 250), null, bright, 0f, new Vector2(50, 200), .5f, SpriteEffects.None, 1f);
                 else
                 {
-                    redness = (sourceSLED.boost - 0.25f) * 4;
-                    bright2 = new Color(1 - redness, redness, 0);
                     spriteBatch.Draw(boostbar, new Vector2(-100 + 200 * position, 250), null, dim, 0f, new Vector2(50, 200), .5f, SpriteEffects.None, 1f);
                 }
 
@@ -421,8 +401,6 @@ namespace Sledder
                     spriteBatch.Draw(boostbar, new Vector2(-100 + 200 * position, 200), null, bright, 0f, new Vector2(50, 200), .5f, SpriteEffects.None, 1f);
                 else
                 {
-                    redness = (sourceSLED.boost - 0.5f) * 4;
-                    bright2 = new Color(1 - redness, redness, 0);
                     spriteBatch.Draw(boostbar, new Vector2(-100 + 200 * position, 200), null, dim, 0f, new Vector2(50, 200), .5f, SpriteEffects.None, 1f);
                 }
 
@@ -430,8 +408,6 @@ namespace Sledder
                     spriteBatch.Draw(boostbar, new Vector2(-100 + 200 * position, 150), null, bright, 0f, new Vector2(50, 200), .5f, SpriteEffects.None, 1f);
                 else
                 {
-                    redness = (sourceSLED.boost - 0.5f) * 4;
-                    bright2 = new Color(1 - redness, redness, 0);
                     spriteBatch.Draw(boostbar, new Vector2(-100 + 200 * position, 150), null, dim, 0f, new Vector2(50, 200), .5f, SpriteEffects.None, 1f);
                 }
             }
@@ -443,7 +419,6 @@ namespace Sledder
         /// </summary>
         private void drawMountains(Model model, Vector3 location, sled sourceSLED)
         {
-            Vector3 modelPosition = new Vector3(location.X, location.Y, location.Z);
             // Bone transforms are copied so each mesh is placed by its parent bone before the
             // world translation.
             Matrix[] transforms = new Matrix[model.Bones.Count];
@@ -476,7 +451,7 @@ namespace Sledder
                     effect.DirectionalLight0.Enabled = true;
                     effect.DirectionalLight0.Direction = lightPosition;
 
-                    effect.World = transforms[mesh.ParentBone.Index] * Matrix.CreateTranslation(modelPosition);
+                    effect.World = transforms[mesh.ParentBone.Index] * Matrix.CreateTranslation(location);
                     effect.View = Matrix.CreateLookAt(sourceSLED.cameraPosition, sourceSLED.FOCALPOINT, sourceSLED.cameraUp);
                     effect.Projection = projectionMatrix;
                 }

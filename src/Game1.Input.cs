@@ -636,8 +636,7 @@ protected void Back()
                             // no direction to keep.
                             Vector3 sideways = VCALC.crossProductRH(SLED.front, Vector3.UnitY);
                             sideways.Normalize();
-                            Vector3 SLEDoffset = SLED.position - (6 * sideways);
-                            SLED2.reset(SLEDoffset, (HILL.startrotation));
+                            SLED2.reset(SLED.position - (6 * sideways), HILL.startrotation);
 
                             nextgamestate = 8;
                             

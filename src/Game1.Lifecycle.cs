@@ -544,8 +544,6 @@ namespace Sledder
         /// <param name="gameTime">Provides a snapshot of timing values.</param>
         protected override void Draw(GameTime gameTime)
         {
-            // Total milliseconds divided by 100, so 2500 ms gives 25.
-            float time = (float)(gameTime.TotalGameTime.TotalMilliseconds) / 100;
             if (gamestate == 0)
                 drawIntro(gameTime);
             else if (gamestate < 20 || gamestate == -1)

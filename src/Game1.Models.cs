@@ -19,8 +19,6 @@ namespace Sledder
 		/// </summary>
 		void drawModel(Model model, Vector3 location, sled sourceSLED)
 		{
-			// Copied so the translation can be built without altering the caller's vector.
-			Vector3 modelPosition = new Vector3(location.X, location.Y, location.Z);
 			Matrix[] transforms = new Matrix[model.Bones.Count];
 			// Absolute transforms fold parent bones in, so child meshes land in place and not at
 			// their local origins.
@@ -37,7 +35,7 @@ namespace Sledder
 					// space.
 					e.DirectionalLight0.Direction = lightPosition;
 					e.World = transforms[mesh.ParentBone.Index] *
-						Matrix.CreateTranslation(modelPosition);
+						Matrix.CreateTranslation(location);
 					// The view is rebuilt from the given sled, so each sled's camera sees the same
 					// model from its own position.
 					e.View = Matrix.CreateLookAt(sourceSLED.cameraPosition, sourceSLED.FOCALPOINT, sourceSLED.cameraUp);
@@ -48,7 +46,6 @@ namespace Sledder
 		}
 		void drawModel(Model model, Vector3 location, Vector3 rotation, sled sourceSLED)
 		{
-			Vector3 modelPosition = new Vector3(location.X, location.Y, location.Z);
 			Matrix[] transforms = new Matrix[model.Bones.Count];
 			model.CopyAbsoluteBoneTransformsTo(transforms);
 
@@ -67,7 +64,7 @@ namespace Sledder
 						Matrix.CreateRotationX(rotation.X) *
 						Matrix.CreateRotationY(rotation.Y) *
 						Matrix.CreateRotationZ(rotation.Z) *
-						Matrix.CreateTranslation(modelPosition);
+						Matrix.CreateTranslation(location);
 					e.View = Matrix.CreateLookAt(sourceSLED.cameraPosition, sourceSLED.FOCALPOINT, sourceSLED.cameraUp);
 					e.Projection = projectionMatrix;
 				}
@@ -77,7 +74,6 @@ namespace Sledder
 
 		void drawModel(Model model, Vector3 location, Vector3 rotation, sled sourceSLED, bool lit)
 		{
-			Vector3 modelPosition = new Vector3(location.X, location.Y, location.Z);
 			Matrix[] transforms = new Matrix[model.Bones.Count];
 			model.CopyAbsoluteBoneTransformsTo(transforms);
 
@@ -97,7 +93,7 @@ namespace Sledder
 						Matrix.CreateRotationX(rotation.X) *
 						Matrix.CreateRotationY(rotation.Y) *
 						Matrix.CreateRotationZ(rotation.Z) *
-						Matrix.CreateTranslation(modelPosition);
+						Matrix.CreateTranslation(location);
 					e.View = Matrix.CreateLookAt(sourceSLED.cameraPosition, sourceSLED.FOCALPOINT, sourceSLED.cameraUp);
 					e.Projection = projectionMatrix;
 				}
@@ -153,7 +149,6 @@ namespace Sledder
 			Vector3 focalPoint = new Vector3(0.0f, 2.0f, 0.0f);
 			Vector3 cameraDirection = Vector3.UnitY;
 
-			Vector3 modelPosition = new Vector3(location.X, location.Y, location.Z);
 			Matrix[] transforms = new Matrix[model.Bones.Count];
 			model.CopyAbsoluteBoneTransformsTo(transforms);
 
@@ -175,7 +170,7 @@ namespace Sledder
 						Matrix.CreateRotationX(rotation.X) *
 						Matrix.CreateRotationY(rotation.Y) *
 						Matrix.CreateRotationZ(rotation.Z) *
-						Matrix.CreateTranslation(modelPosition);
+						Matrix.CreateTranslation(location);
 					e.View = Matrix.CreateLookAt(cameraPosition, focalPoint, cameraDirection);
 					e.Projection = projectionMatrix;
 				}
@@ -189,8 +184,7 @@ namespace Sledder
 			// The near terrain texture follows the current hill number.
 			effect.Parameters["xTexture"].SetValue(hillTexture[HILL.hillnum]);
 
-			Matrix worldMatrix = Matrix.Identity;
-			effect.Parameters["xWorld"].SetValue(worldMatrix);
+			effect.Parameters["xWorld"].SetValue(Matrix.Identity);
 			effect.Parameters["xView"].SetValue(currentViewMatrix);
 			effect.Parameters["xProjection"].SetValue(projectionMatrix);
 
@@ -232,8 +226,7 @@ namespace Sledder
 
 			effect.Parameters["xTexture"].SetValue(greaterHillTexture);
 
-			Matrix worldMatrix = Matrix.Identity;
-			effect.Parameters["xWorld"].SetValue(worldMatrix);
+			effect.Parameters["xWorld"].SetValue(Matrix.Identity);
 			effect.Parameters["xView"].SetValue(currentViewMatrix);
 			effect.Parameters["xProjection"].SetValue(projectionMatrix);
 

@@ -866,9 +866,7 @@ namespace Sledder
 
             for (int i = 0; i < 25; i++)
             {
-                Vector3 newParticlePosition;
-                newParticlePosition = new Vector3();
-                newParticlePosition = sourceSLED.cameraPosition;
+                Vector3 newParticlePosition = sourceSLED.cameraPosition;
                 // Each flake is placed 5 to 100 units ahead of the camera. Its sideways and
                 // vertical offsets are no larger than that distance, which fills a pyramid that
                 // widens with distance.

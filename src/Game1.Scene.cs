@@ -37,7 +37,6 @@ namespace Sledder
 
             DrawGreaterTerrain(Matrix.CreateLookAt(cameraPosition, sourceSLED.FOCALPOINT, sourceSLED.cameraUp));
 
-            RenderState rs = this.device.RenderState;
 
             // Update the instance transforms based on the current frame.
             System.Array.Resize(ref instanceTransforms, treeInstances.Count);
@@ -47,7 +46,7 @@ namespace Sledder
                 this.instanceTransforms[i] = treeInstances[i].Transform;
             }
 
-            rs.AlphaTestEnable = true;
+            this.device.RenderState.AlphaTestEnable = true;
 
             instancedTreeModel.DrawInstances(instanceTransforms, Matrix.CreateLookAt(sourceSLED.cameraPosition, sourceSLED.FOCALPOINT,sourceSLED.cameraUp), projectionMatrix, treeAmbientLight);
 

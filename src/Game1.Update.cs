@@ -494,7 +494,6 @@ namespace Sledder
                                     }
 
                                     treehorizon = 200;
-                                    float TTF = (float)gameTime.ElapsedGameTime.TotalMilliseconds / 1000f;
                                     if (paused == false)
                                     {
                                         // In one-player mode the sled is always driven by the

@@ -46,8 +46,7 @@ namespace Sledder
             else if (num == 32) { basepos.X = .3f; basepos.Y = 4.3f; basepos.Z = 0f; }
             else if (num == 33) { basepos.X = 0.0f; basepos.Y = 3.7f; basepos.Z = 0f; }
 
-            // Dividing by 1f leaves the values unchanged.
-            position = basepos / 1f;
+            position = basepos;
             // Heights are flattened to 55 percent. For example, basepos Y 1.0 gives position Y
             // 0.55, and 4.3 gives 2.365.
             position.Y = position.Y * 0.55f;
