@@ -501,54 +501,54 @@ namespace Sledder
         }
 
         /// <summary>
-        /// Returns without drawing anything for any hill outside 0 to 8 except the string for a
+        /// Returns without drawing anything for any record outside 0 to 8 except the string for a
         /// zero time. Values 0 to 7 read a stored time in seconds, 8 reads the stored top speed.
         /// </summary>
-        protected void drawProgress(Vector2 baseVec, int hill)
+        protected void drawProgress(Vector2 baseVec, int record)
         {
-            // hill 0-7 are times, 8 is top speed
+            // record 0-7 are times, 8 is top speed
 
             float time = 0f;
 
-            if (hill == 0)
+            if (record == 0)
             {
                 time = this.gameData.L1;
             }
-            else if (hill == 1)
+            else if (record == 1)
             {
                 time = this.gameData.L2;
             }
-            else if (hill == 2)
+            else if (record == 2)
             {
                 time = this.gameData.L3;
             }
-            else if (hill == 3)
+            else if (record == 3)
             {
                 time = this.gameData.L4;
             }
-            else if (hill == 4)
+            else if (record == 4)
             {
                 time = this.gameData.L5;
             }
-            else if (hill == 5)
+            else if (record == 5)
             {
                 time = this.gameData.L6;
             }
-            else if (hill == 6)
+            else if (record == 6)
             {
                 time = this.gameData.bailtime;
             }
-            else if (hill == 7)
+            else if (record == 7)
             {
                 time = this.gameData.jumptime;
             }
-            else if (hill == 8)
+            else if (record == 8)
             {
                 time = this.gameData.topspeed;
             }
 
 
-            if (hill < 8)
+            if (record < 8)
             {
                 // A stored time above 500 seconds shows as dashes, which keeps unset records off
                 // the screen as times.

@@ -52,7 +52,7 @@ namespace Sledder
             sideparticles.SetCamera(Matrix.CreateLookAt(sourceSLED.cameraPosition, sourceSLED.FOCALPOINT, sourceSLED.cameraUp), projectionMatrix);
 
         }
-        public void blow(sled SLED, SoundEffectInstance front, SoundEffectInstance side)
+        public void blow(sled SLED, SoundEffectInstance frontSound, SoundEffectInstance sideSound)
         {
             // velocity vector dotted with normal value * velocity = habitual snow blowing force 
             float refdot = VCALC.dotProduct(SLED.front, SLED.velocity);
@@ -65,7 +65,7 @@ namespace Sledder
                 // last volume is kept.
                 if (refdot / 2.0f < 1.0f)
                 {
-                    front.Volume = refdot / 4.0f;
+                    frontSound.Volume = refdot / 4.0f;
                 }
                 if (rearTimeout < 0.0f)
                 {
@@ -103,16 +103,16 @@ namespace Sledder
             }
             else
             {
-                front.Volume = 0;
+                frontSound.Volume = 0;
             }
             float rotdot = VCALC.dotProduct(SLED.right, SLED.velocity);
             if (Math.Abs(rotdot) / 0.5f < 1.0f)
             {
-                side.Volume = Math.Abs(rotdot) / 1.0f;
+                sideSound.Volume = Math.Abs(rotdot) / 1.0f;
             }
             else
             {
-                side.Volume = 0;
+                sideSound.Volume = 0;
             }
             if (Math.Abs(rotdot) > 0.01f)
             {
