@@ -14,7 +14,7 @@ namespace Sledder.Tests
         public Game1 Game = Play.Loaded();
     }
 
-    /// <summary>The rules the jobs rest on, reached through the game as it stands after loading.</summary>
+    /// <summary>The rules that play rests on, reached through the game as it stands after loading.</summary>
     public class RuleTests : IClassFixture<LoadedGame>
     {
         readonly Game1 game;

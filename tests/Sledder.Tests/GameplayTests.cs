@@ -5,8 +5,8 @@ using Xunit;
 
 namespace Sledder.Tests
 {
-    /// <summary>One test a job, each driving the real game on an input script.</summary>
-    public class JobTests
+    /// <summary>One test for each thing a player does, each driving the real game on an input script.</summary>
+    public class GameplayTests
     {
         const string TitleMenu = "1 player | 2 players | Progress | Options | Exit";
 
