@@ -25,17 +25,15 @@ namespace Sledder
             GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Clamp;
             GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Clamp;
 
-            Vector3 cameraPosition = sourceSLED.cameraPosition;
-
             // The dome is centred 1000 units below the camera so it follows the viewer and never
             // gets closer.
-            drawDome(cameraPosition - 1000f * Vector3.UnitY, sourceSLED);
+            drawDome(sourceSLED.cameraPosition - 1000f * Vector3.UnitY, sourceSLED);
 
             drawMountains(mountains, new Vector3(256, 50f, -256), sourceSLED);
 
-            DrawTerrain(Matrix.CreateLookAt(cameraPosition, sourceSLED.FOCALPOINT, sourceSLED.cameraUp));
+            DrawTerrain(Matrix.CreateLookAt(sourceSLED.cameraPosition, sourceSLED.FOCALPOINT, sourceSLED.cameraUp));
 
-            DrawGreaterTerrain(Matrix.CreateLookAt(cameraPosition, sourceSLED.FOCALPOINT, sourceSLED.cameraUp));
+            DrawGreaterTerrain(Matrix.CreateLookAt(sourceSLED.cameraPosition, sourceSLED.FOCALPOINT, sourceSLED.cameraUp));
 
 
             // Update the instance transforms based on the current frame.
